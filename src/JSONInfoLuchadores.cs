@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class JSONInfoLuchadores
+{
+    public string Nombre;
+    public string Apodo;
+    public string Lore;
+}

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+[System.Serializable]
+public class Pesas : Sala
+{
+    public Pesas()
+    {
+        nivel = 1;
+        numeroPersonas = 0;
+        tipo = TipoSala.Pesas;
+        recompensas = new List<int>();
+    }
+
+    /// <summary>
+    /// Capacity grows with level: 2 at level 1, 3 at level 2, 4 at level 3; any other level keeps
+    /// the default of 2.
+    /// </summary>
+    public override int GetCapacidadPersonasSala()
+    {
+        int capacidad = 2;
+
+        switch (nivel)
+        {
+            case 1: capacidad = 2;
+                break;
+            case 2: capacidad = 3;
+                break;
+            case 3: capacidad = 4;
+                break;
+        }
+
+        return capacidad;
+    }
+
+    public override bool PuedeMejorarSala()
+    {
+        // Levels 1 and 2 may upgrade, so MejorarSala never pushes nivel past 3 when callers check
+        // this first.
+        if (nivel < 3)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    public override void MejorarSala()
+    {
+        nivel++;
+        // Clears the upgrade-in-progress flag once the level has risen.
+        SetEstaSiendoMejorada(0);
+    }
+
+    public override void AñadirPersonaSala()
+    {
+        numeroPersonas++;
+    }
+
+    public override void EliminarPersonaSala()
+    {
+        numeroPersonas--;
+    }
+}
