@@ -529,19 +529,19 @@ public class ControladorCajas
 
         switch (infoNaturalezaMovimiento)
         {
-            case (int)Naturaleza.GRIS:
+            case (int)Naturaleza.Gris:
                 naturalezaMovimientoString = "Gris";
                 break;
-            case (int)Naturaleza.AZUL:
+            case (int)Naturaleza.Azul:
                 naturalezaMovimientoString = "Azul";
                 break;
-            case (int)Naturaleza.ROJO:
+            case (int)Naturaleza.Rojo:
                 naturalezaMovimientoString = "Rojo";
                 break;
-            case (int)Naturaleza.VERDE:
+            case (int)Naturaleza.Verde:
                 naturalezaMovimientoString = "Verde";
                 break;
-            case (int)Naturaleza.AMARILLO:
+            case (int)Naturaleza.Amarillo:
                 naturalezaMovimientoString = "Amarillo";
                 break;
         }
@@ -557,19 +557,19 @@ public class ControladorCajas
         System.Collections.Generic.List<Movimiento> movimientos = new System.Collections.Generic.List<Movimiento>();
         switch (naturalezaMovimiento)
         {
-            case (int)Naturaleza.GRIS:
+            case (int)Naturaleza.Gris:
                 movimientos = modeloLuchadores.GetMovimientosGris();
                 break;
-            case (int)Naturaleza.AZUL:
+            case (int)Naturaleza.Azul:
                 movimientos = modeloLuchadores.GetMovimientosAzul();
                 break;
-            case (int)Naturaleza.ROJO:
+            case (int)Naturaleza.Rojo:
                 movimientos = modeloLuchadores.GetMovimientosRojo();
                 break;
-            case (int)Naturaleza.VERDE:
+            case (int)Naturaleza.Verde:
                 movimientos = modeloLuchadores.GetMovimientosVerde();
                 break;
-            case (int)Naturaleza.AMARILLO:
+            case (int)Naturaleza.Amarillo:
                 movimientos = modeloLuchadores.GetMovimientosAmarillo();
                 break;
         }

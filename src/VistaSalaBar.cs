@@ -235,7 +235,7 @@ public class VistaSalaBar : MonoBehaviour
         obj.transform.Find("Nombre").GetComponent<Text>().text = controlador.GetNombreLuchador(luchador);
         obj.transform.Find("Nivel").GetComponentInChildren<Text>().text = controlador.GetNivelLuchador(luchador).ToString();
         obj.transform.Find("Foto").GetComponent<Image>().sprite = Resources.Load<Sprite>(PathLuchadoresSprites + controlador.GetPathImagenLuchador(luchador));
-        RarezaLuchador rareza = controlador.GetCalidadLuchador(luchador);
+        RarezaLuchador rareza = (RarezaLuchador)controlador.GetCalidadLuchador(luchador);
         switch (rareza) {
             case RarezaLuchador.Comun:
                 obj.transform.Find("CalidadBronce").gameObject.SetActive(true);

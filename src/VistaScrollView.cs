@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using static Scripts.Utilidades.InfoLuchadorUtil;
 using GameSparks.Api;
 using System;
 

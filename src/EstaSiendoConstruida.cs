@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum EstaSiendoConstruida { Falso = 0, Verdadero = 1 }

@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum EstaSiendoMejorada { Falso = 0, Verdadero = 1 }

@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum Estado { Libre, Pesas, Cardio, Meditacion, Resistencia, Ocio, Fusion, Enfermeria, Mision }

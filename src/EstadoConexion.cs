@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum EstadoConexion { Loading = 0, Loaded = 1, Error = 2 }

@@ -1,0 +1,4 @@
+public interface IAPObservador
+{
+    void ActualizarIAPObservador(int estadoCompra);
+}

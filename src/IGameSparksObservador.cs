@@ -1,0 +1,4 @@
+public interface IGameSparksObservador
+{
+    void ActualizarGameSparksObservador(int estado);
+}

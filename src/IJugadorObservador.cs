@@ -1,0 +1,4 @@
+public interface IJugadorObservador
+{
+    void ActualizarJugadorObservador();
+}

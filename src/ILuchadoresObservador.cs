@@ -1,0 +1,4 @@
+public interface ILuchadoresObservador
+{
+    void ActualizarLuchadoresObservador(int estado);
+}

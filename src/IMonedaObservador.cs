@@ -1,0 +1,4 @@
+public interface IMonedaObservador
+{
+    void ActualizarMonedaObservador();
+}

@@ -1,0 +1,4 @@
+public interface IRefugioObservador
+{
+    void ActualizarRefugioObservador(int sala, bool actualizarCabezasLuchadores);
+}

@@ -1,0 +1,4 @@
+public interface ITiempoObservador
+{
+    void ActualizarTiempoObservador();
+}

@@ -1,0 +1,7 @@
+public interface ITiempoSujeto
+{
+    void AñadirObservador(ITiempoObservador observador);
+    void EliminarObservador(ITiempoObservador observador);
+    void ActualizarObservadores();
+    void LimpiarObservadores();
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class JSONValorEstadisticas
+{
+    public int Minimo;
+    public int Maximo;
+}

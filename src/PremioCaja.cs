@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum PremioCaja { Luchador, Objeto, Movimiento, Dinero, Avatar }

@@ -1,0 +1,3 @@
+//Calidad del luchador (Luchador.GetCalidad)
+[System.Serializable]
+public enum RarezaLuchador { Comun, Raro, Epico, Legendario }

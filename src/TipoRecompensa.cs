@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum TipoRecompensa { Construccion, MejoraSala, Entrenamiento, Enfermeria, Fusion, Caja, Video }

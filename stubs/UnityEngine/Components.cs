@@ -1,0 +1,75 @@
+// Stand-in for UnityEngine's built-in components the scripts touch: Animator (state and a
+// normalizedTime that grows by 1 a second), AudioSource/AudioListener (silent, records what was
+// played), Camera, SpriteRenderer, Canvas and BoxCollider. Nothing is drawn or heard.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public float normalizedTime { get; internal set; }
+        public bool IsName(string name) => state == name;
+    }
+
+    /// <summary>Play(state) records the state; its normalizedTime counts seconds of virtual time since then.</summary>
+    public class Animator : Behaviour
+    {
+        private string state = "";
+        private double since = StandInPlayer.elapsed;
+        public void Play(string stateName) { state = stateName; since = StandInPlayer.elapsed; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            new AnimatorStateInfo { state = state, normalizedTime = (float)(StandInPlayer.elapsed - since) };
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public AudioClip lastPlayed { get; private set; }
+        public void Play() => lastPlayed = clip;
+        public void PlayOneShot(AudioClip oneShot) => lastPlayed = oneShot;
+    }
+
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1f;
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+
+        /// <summary>The first active camera tagged MainCamera (else any active camera); one is made if the scene has none.</summary>
+        public static Camera main
+        {
+            get
+            {
+                var all = StandInPlayer.FindAll(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).ToList();
+                Camera c0 = all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
+                if (c0 != null) return c0;
+                var g = new GameObject("Main Camera") { tag = "MainCamera" };
+                return g.AddComponent<Camera>();
+            }
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
+    }
+
+    public class Renderer : Component
+    {
+        public string sortingLayerName = "Default";
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class Canvas : Behaviour
+    {
+        public string sortingLayerName = "Default";
+    }
+
+    public class BoxCollider : Behaviour { }
+}
