@@ -1356,6 +1356,8 @@ public class RefugioManager : IRefugioSujeto
 	/// </summary>
 	public void InicializarManager()
 	{
+		// The TiempoManager only exists once the sign-in scene activates its managers
+		modeloTiempo = TiempoManager.GetInstancia();
 		// Cargar datos con los datos de la construccion de cada sala
 		CargarDatosConstruccionSalas();
 	}

@@ -140,6 +140,7 @@ namespace UnityEngine
         private static void Load(int index, LoadSceneMode mode)
         {
             var scene = new SceneData(registered[index].name, index);
+            Console.WriteLine("[scene] " + scene.name + (mode == LoadSceneMode.Additive ? " loaded (additive)" : " loaded"));
             if (mode == LoadSceneMode.Single)
             {
                 foreach (GameObject g in RootObjects.Where(g => g.sceneData != SceneData.DontDestroy)) DestroyNow(g);

@@ -88,6 +88,8 @@ namespace UnityEngine
     public static class Application
     {
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+        /// <summary>The game's version (Unity's player settings); settable so a test can play an older game.</summary>
+        public static string version { get; set; } = "1.0";
         public static void OpenURL(string url) => Console.WriteLine("Application.OpenURL: " + url);
         public static void Quit()
         {
