@@ -1,0 +1,85 @@
+// The Unity player's part: registers the game's scenes (in build order) with what each holds,
+// loads the first one (or the one named by the first argument) and plays typed input from the console.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        StandInPlayer.Reset();
+        RegistrarEscenas();
+        if (args.Length > 0) SceneManager.LoadScene(args[0]);
+        else SceneManager.LoadScene(0);
+        StandInPlayer.RunInput(Console.In);
+    }
+
+    /// <summary>The scenes of the build, in build order.</summary>
+    public static void RegistrarEscenas()
+    {
+        StandInPlayer.RegisterScene("SplashScreen", EscenaSplashScreen);
+        StandInPlayer.RegisterScene("Refugio", EscenaRefugio);
+        StandInPlayer.RegisterScene("RefugioTutorial", EscenaRefugioTutorial);
+        StandInPlayer.RegisterScene("PantallaVS", EscenaPantallaVS);
+        StandInPlayer.RegisterScene("Combate", EscenaCombate);
+        StandInPlayer.RegisterScene("Prueba", EscenaPrueba);
+        StandInPlayer.RegisterScene("PruebaRefugio", EscenaPruebaRefugio);
+    }
+
+    static void EscenaSplashScreen()
+    {
+        VistaAutentificacion vista = new GameObject("VistaAutentificacion").AddComponent<VistaAutentificacion>();
+        // The managers wake only when ActivarManagers turns this object on; a root object, as
+        // TiempoManager's DontDestroyOnLoad(gameObject) needs to keep it across scenes.
+        vista.managers = new GameObject("managers");
+        vista.managers.SetActive(false);
+        vista.managers.AddComponent<TiempoManager>();
+        vista.managers.AddComponent<UnityAdsManager>();
+        vista.PopUpAvisoGameCenter = Hijo(vista.transform, "PopUpAvisoGameCenter", false);
+        Texto(vista.PopUpAvisoGameCenter.transform, "Mensaje", "Do you want to use Game Center?");
+        vista.PopUpErrorConexion = Hijo(vista.transform, "PopUpErrorConexion", false);
+        vista.HUDElegirNombre = Hijo(vista.transform, "HUDElegirNombre", false);
+        vista.PanelHacerTutorial = Hijo(vista.transform, "PanelHacerTutorial", false);
+        Texto(vista.PanelHacerTutorial.transform, "Mensaje", "Do you want to play the tutorial?");
+        vista.PanelLuchadores = Hijo(vista.transform, "PanelLuchadores", false);
+        vista.PopUpActualizarJuego = Hijo(vista.transform, "PopUpActualizarJuego", false);
+        Texto(vista.PopUpActualizarJuego.transform, "Mensaje", "A new version of the game is available. Please update it.");
+        vista.Carga = Hijo(vista.transform, "Carga", false);
+        Texto(vista.Carga.transform, "Texto", "Loading...");
+        // The nickname field and its Continue button, wired as in the scene.
+        vista.Nick = Hijo(vista.HUDElegirNombre.transform, "Nick", true).AddComponent<InputField>();
+        vista.Nick.onValueChanged.AddListener(_ => vista.NickModificado());
+        vista.ContinuarCreacionUsuario = Hijo(vista.HUDElegirNombre.transform, "ContinuarCreacionUsuario", true).AddComponent<Button>();
+        vista.ContinuarCreacionUsuario.onClick.AddListener(vista.EmpezarCreacionUsuario);
+        Texto(vista.ContinuarCreacionUsuario.transform, "Texto", "Continue");
+
+        VistaErrorConexion error = new GameObject("VistaErrorConexion").AddComponent<VistaErrorConexion>();
+        error.Carga = Hijo(error.transform, "Carga", false);
+        error.CargaSinOpacidad = Hijo(error.transform, "CargaSinOpacidad", false);
+        error.PopUpErrorConexion = Hijo(error.transform, "PopUpErrorConexion", false);
+    }
+
+    static void EscenaRefugio() { new GameObject("Refugio"); }
+    static void EscenaRefugioTutorial() { new GameObject("RefugioTutorial"); }
+    static void EscenaPantallaVS() { new GameObject("PantallaVS"); }
+    static void EscenaCombate() { new GameObject("Combate"); }
+    static void EscenaPrueba() { new GameObject("Prueba"); }
+    static void EscenaPruebaRefugio() { new GameObject("PruebaRefugio"); }
+
+    static Text Texto(Transform padre, string nombre, string texto)
+    {
+        Text componente = Hijo(padre, nombre, true).AddComponent<Text>();
+        componente.text = texto;
+        return componente;
+    }
+
+    static GameObject Hijo(Transform padre, string nombre, bool activo)
+    {
+        GameObject hijo = new GameObject(nombre);
+        hijo.transform.SetParent(padre, false);
+        hijo.SetActive(activo);
+        return hijo;
+    }
+}
