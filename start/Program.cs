@@ -5,13 +5,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class Program
+public static partial class Program
 {
     public static void Main(string[] args)
     {
         StandInPlayer.Reset();
         RegistrarEscenas();
-        if (args.Length > 0) SceneManager.LoadScene(args[0]);
+        if (args.Length > 0) EscenaInicial(args[0]);
         else SceneManager.LoadScene(0);
         StandInPlayer.RunInput(Console.In);
     }
@@ -61,12 +61,53 @@ public static class Program
         error.PopUpErrorConexion = Hijo(error.transform, "PopUpErrorConexion", false);
     }
 
-    static void EscenaRefugio() { new GameObject("Refugio"); }
-    static void EscenaRefugioTutorial() { new GameObject("RefugioTutorial"); }
-    static void EscenaPantallaVS() { new GameObject("PantallaVS"); }
-    static void EscenaCombate() { new GameObject("Combate"); }
-    static void EscenaPrueba() { new GameObject("Prueba"); }
-    static void EscenaPruebaRefugio() { new GameObject("PruebaRefugio"); }
+    static void EscenaRefugio()
+    {
+        Refugio();
+    }
+
+    static void EscenaRefugioTutorial()
+    {
+        Refugio();
+        Tutorial();
+    }
+
+    /// <summary>The shelter's scripts, in both shelter scenes.</summary>
+    static void Refugio()
+    {
+        RefugioSalas();
+        RefugioEntrenamiento();
+        RefugioTienda();
+        RefugioCombates();
+        RefugioJugador();
+    }
+
+    /// <summary>A script on a new root object named after its type.</summary>
+    static T Vista<T>() where T : MonoBehaviour
+    {
+        return new GameObject(typeof(T).Name).AddComponent<T>();
+    }
+
+    /// <summary>Windows and popups the scene starts hidden: each named GameObject field of the script
+    /// gets an inactive child of that name.</summary>
+    static void Ocultos(MonoBehaviour script, params string[] campos)
+    {
+        foreach (string campo in campos)
+        {
+            script.GetType().GetField(campo).SetValue(script, Hijo(script.transform, campo, false));
+        }
+    }
+
+    /// <summary>n children of the parent named nombre0, nombre1...; for the scene's collections.</summary>
+    static GameObject[] Hijos(Transform padre, string nombre, int n, bool activos = true)
+    {
+        GameObject[] hijos = new GameObject[n];
+        for (int i = 0; i < n; i++)
+        {
+            hijos[i] = Hijo(padre, nombre + i, activos);
+        }
+        return hijos;
+    }
 
     static Text Texto(Transform padre, string nombre, string texto)
     {
