@@ -88,10 +88,9 @@ public class ControladorScrollView{
     public void ScrollObjetosDisponibles(bool objetoEquipado)
     {
         List<Objeto> objetosDisponibles = this.modelo.GetObjetosDisponibles();
-        // When an item is equipped but none are free, one extra row is drawn, for the single
-        // "remove item" button reported by MostrarSoloBotonQuitarObjeto. This condition must stay
-        // in step with that method.
-        if (objetoEquipado && objetosDisponibles.Count == 0)
+        // When an item is equipped, one extra row is drawn for the "remove item" button, which
+        // takes the first row (alone when none are free, see MostrarSoloBotonQuitarObjeto).
+        if (objetoEquipado)
         {
             this.vista.MostrarScroll(objetosDisponibles.Count + 1);
         }else{

@@ -458,6 +458,8 @@ public class GameSparksManager
 	public IEnumerator GetLigas(MonoBehaviour mono)
 	{
 		yield return mono.StartCoroutine(Enviar(new LogEventRequest().SetEventKey("GET_LIGAS"), GuardarLigaUsuario));
+		// The league's countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads the server time
+		yield return mono.StartCoroutine(GetTiempoGameSparks(mono));
 	}
 
 	/// <summary>
@@ -467,6 +469,8 @@ public class GameSparksManager
 	{
 		yield return mono.StartCoroutine(Enviar(new LogEventRequest().SetEventKey("CREAR_LIGA")
 			.SetEventAttribute("NOMBRE", nombreLiga), GuardarLigaUsuario));
+		// The league's countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads the server time
+		yield return mono.StartCoroutine(GetTiempoGameSparks(mono));
 	}
 
 	/// <summary>
@@ -476,6 +480,8 @@ public class GameSparksManager
 	{
 		yield return mono.StartCoroutine(Enviar(new LogEventRequest().SetEventKey("UNIRSE_LIGA")
 			.SetEventAttribute("ID", idLiga), GuardarLigaUsuario));
+		// The league's countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads the server time
+		yield return mono.StartCoroutine(GetTiempoGameSparks(mono));
 	}
 
 	public IEnumerator SalirLiga(MonoBehaviour mono)

@@ -369,6 +369,8 @@ public abstract class Luchador
         JSONEstadisticasLuchadores bajo = estadisticasLuchadores[ClavesCalidad[desde]];
         JSONEstadisticasLuchadores alto = estadisticasLuchadores[ClavesCalidad[desde + 1]];
         calidad++;
+        // The fusion is over: the fighter leaves the Fusion state.
+        estado = Estado.Libre;
         nivel = new Nivel();
         vida.MejoraPorFusion(alto.Vida.Minimo - bajo.Vida.Minimo);
         defensa.MejoraPorFusion(alto.Defensa.Minimo - bajo.Defensa.Minimo);

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,6 +67,11 @@ public class Prueba : MonoBehaviour
     /// </summary>
     public void CrearLuchador()
     {
+        StartCoroutine(CrearLuchadorAleatorio());
+    }
+
+    IEnumerator CrearLuchadorAleatorio()
+    {
         //Si la funcion la cumple significa que el numero de luchadores es menor 
         if (manager.PuedeCrearLuchador())
         {
@@ -76,16 +82,16 @@ public class Prueba : MonoBehaviour
             switch (random)
             {
                 case 1:
-                    manager.CrearLuchador(Naturaleza.Azul, this);
+                    yield return StartCoroutine(manager.CrearLuchador(Naturaleza.Azul, this));
                     break;
                 case 2:
-                    manager.CrearLuchador(Naturaleza.Rojo, this);
+                    yield return StartCoroutine(manager.CrearLuchador(Naturaleza.Rojo, this));
                     break;
                 case 3:
-                    manager.CrearLuchador(Naturaleza.Verde, this);
+                    yield return StartCoroutine(manager.CrearLuchador(Naturaleza.Verde, this));
                     break;
                 case 4:
-                    manager.CrearLuchador(Naturaleza.Amarillo, this);
+                    yield return StartCoroutine(manager.CrearLuchador(Naturaleza.Amarillo, this));
                     break;
             }
             // The new fighter is taken to be the last id in the list the manager returns.
@@ -109,11 +115,16 @@ public class Prueba : MonoBehaviour
     /// </summary>
     public void EliminarLuchador()
     {
+        StartCoroutine(EliminarLuchadorActual());
+    }
+
+    IEnumerator EliminarLuchadorActual()
+    {
         Luchador luchador = manager.GetLuchadorID(luchadoresID[posicion]);
         //Si se cumlple la condicion, el luchador se puede eliminar
         if (manager.PuedeEliminarLuchador(luchador))
         {
-            manager.EliminarLuchador(luchador, this);
+            yield return StartCoroutine(manager.EliminarLuchador(luchador, this));
             //Si la posicion es mayor 0 y hay luchadores la posicion se reduce para mostrar un luchador
             if(posicion > 0)
             {
@@ -162,28 +173,28 @@ public class Prueba : MonoBehaviour
                 //Comprueba si se pueden añadir puntos de estadistica sin subir de nivel
                 if (luchador.ComprobarSubirFuerza())
                 {
-                    luchador.SubirFuerza(int.Parse(puntosFuerza.text), this);
+                    StartCoroutine(luchador.SubirFuerza(int.Parse(puntosFuerza.text), this));
                 }
                 break;
             case 1:
                 //Comprueba si se pueden añadir puntos de estadistica sin subir de nivel
                 if (luchador.ComprobarSubirTecnica())
                 {
-                    luchador.SubirTecnica(int.Parse(puntosTecnica.text),this);
+                    StartCoroutine(luchador.SubirTecnica(int.Parse(puntosTecnica.text),this));
                 }
                 break;
             case 2:
                 //Comprueba si se pueden añadir puntos de estadistica sin subir de nivel
                 if (luchador.ComprobarSubirAgilidad())
                 {
-                    luchador.SubirAgilidad(int.Parse(puntosAgilidad.text), this);
+                    StartCoroutine(luchador.SubirAgilidad(int.Parse(puntosAgilidad.text), this));
                 }
                 break;
             case 3:
                 //Comprueba si se pueden añadir puntos de estadistica sin subir de nivel
                 if (luchador.ComprobarSubirDefensa())
                 {
-                    luchador.SubirDefensa(int.Parse(puntosDefensa.text), this);
+                    StartCoroutine(luchador.SubirDefensa(int.Parse(puntosDefensa.text), this));
                 }
                 break;
         }
@@ -207,7 +218,7 @@ public class Prueba : MonoBehaviour
             //Si el nivel del luchdaor es el igual al del objeto o el nivel del luchador es mayo que el nivel del objeto el luchador puede equiap el objeto
             if(manager.PuedeEquiparObjetoAlLuchador(posicion, luchador))
             {
-                manager.EquiparObjetoAlLuchador(posicion, luchador, this);
+                StartCoroutine(manager.EquiparObjetoAlLuchador(posicion, luchador, this));
                 MostrarEstadisticas(luchador);
             }
             else
@@ -228,11 +239,16 @@ public class Prueba : MonoBehaviour
     /// </summary>
     public void EliminarObjetoLuchador()
     {
+        StartCoroutine(QuitarObjetoLuchadorActual());
+    }
+
+    IEnumerator QuitarObjetoLuchadorActual()
+    {
         Luchador luchador = manager.GetLuchadorID(luchadoresID[posicion]);
         //Comprueba si el usuario tiene un objeto equipado con nivel mayor de 0
         if(manager.PuedeQuitarObjetoAlLuchador(luchador))
         {
-            manager.QuitarObjetoAlLuchador(luchador, this);
+            yield return StartCoroutine(manager.QuitarObjetoAlLuchador(luchador, this));
             MostrarEstadisticas(luchador);
         }
         else
@@ -253,7 +269,7 @@ public class Prueba : MonoBehaviour
         {
             // The upper bound is excluded, so each index drawn lies between 0 and Count - 1.
             int posicion = Random.Range(0, objetos.Count);
-            manager.AñadirObjetoNuevoDisponible(objetos[posicion], this);
+            StartCoroutine(manager.AñadirObjetoNuevoDisponible(objetos[posicion], this));
         }
     }
 

@@ -105,9 +105,9 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
         // has started, so a failed check charges nothing.
         if (refugio.PuedeConstruirSala((int)SliderCrearSala.value, tipo, moneda.GetCantidadActualDinero()))
         {
-            refugio.EmpezarConstruccionSala((int)SliderCrearSala.value, tipo, this);
+            StartCoroutine(refugio.EmpezarConstruccionSala((int)SliderCrearSala.value, tipo, this));
             // The cost is looked up by type, not by room index.
-            moneda.EliminarCantidadDinero(refugio.GetCosteConstruccionSala(tipo), this);
+            StartCoroutine(moneda.EliminarCantidadDinero(refugio.GetCosteConstruccionSala(tipo), this));
             ActualizarInfoSalas();
         }
         else
@@ -121,7 +121,7 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
         // PuedeDestruirSala allows it.
         if (refugio.PuedeDestruirSala((int)SliderDestruirSala.value)&&refugio.GetEstaSiendoMejorada((int)SliderDestruirSala.value)==0)
         {
-            refugio.DestruirSala((int)SliderDestruirSala.value, this);
+            StartCoroutine(refugio.DestruirSala((int)SliderDestruirSala.value, this));
             ActualizarInfoSalas();
         }
         else
@@ -135,10 +135,10 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
         // An upgrade needs enough coins and no upgrade already running on that room.
         if (refugio.PuedeMejorarSala((int)SliderMejorarSala.value, moneda.GetCantidadActualDinero())&& refugio.GetEstaSiendoMejorada((int)SliderMejorarSala.value) == 0)
         {
-            refugio.EmpezarMejoraSala((int)SliderMejorarSala.value, this);
+            StartCoroutine(refugio.EmpezarMejoraSala((int)SliderMejorarSala.value, this));
             // The cost is read after EmpezarMejoraSala, so it is whatever cost the manager reports
             // for the room at that point.
-            moneda.EliminarCantidadDinero(refugio.GetCosteMejoraSala((int)SliderMejorarSala.value), this);
+            StartCoroutine(moneda.EliminarCantidadDinero(refugio.GetCosteMejoraSala((int)SliderMejorarSala.value), this));
         }
         else
         {
@@ -150,7 +150,7 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
         int pos = (int)SliderAñadirEliminarPersona.value;
         if (refugio.PuedeAñadirPersonaSala(pos))
         {
-            refugio.AñadirPersonaSala(pos, this);
+            StartCoroutine(refugio.AñadirPersonaSala(pos, this));
             ActualizarInfoSalas();
         }
         else
@@ -163,7 +163,7 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
         int pos = (int)SliderAñadirEliminarPersona.value;
         if (refugio.PuedeEliminarPersona(pos))
         {
-            refugio.EliminarPersonaSala(pos, this);
+            StartCoroutine(refugio.EliminarPersonaSala(pos, this));
             ActualizarInfoSalas();
         }
         else

@@ -76,8 +76,8 @@ public static partial class Program
     static void Refugio()
     {
         RefugioSalas();
-        RefugioEntrenamiento();
         RefugioTienda();
+        RefugioEntrenamiento();
         RefugioCombates();
         RefugioJugador();
     }

@@ -16,14 +16,19 @@ public static class Escena
         Directory.CreateDirectory(carpeta);
         Environment.SetEnvironmentVariable("GAMESPARKS_DATOS", Path.Combine(carpeta, "GameSparks.json"));
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(carpeta, dispositivo + ".json"));
+        NuevoArranque();
+        Program.RegistrarEscenas();
+        SceneManager.LoadScene(escena);
+    }
+
+    /// <summary>A new start of the app: no object, and no manager singleton, survives from an earlier one.</summary>
+    public static void NuevoArranque()
+    {
         StandInPlayer.Reset();
-        // A new start of the app: no manager singleton survives from an earlier one
         foreach (Type tipo in typeof(JugadorManager).Assembly.GetTypes())
         {
             tipo.GetField("instancia", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
         }
-        Program.RegistrarEscenas();
-        SceneManager.LoadScene(escena);
     }
 
     /// <summary>Runs typed input, one command a line, and returns what the game printed.</summary>

@@ -17,9 +17,6 @@ public class GameSparksTests : IGameSparksObservador
     {
         Directory.CreateDirectory(carpeta);
         Environment.SetEnvironmentVariable("GAMESPARKS_DATOS", Path.Combine(carpeta, "GameSparks.json"));
-        // RefugioManager keeps the TiempoManager that exists when it is first created.
-        if (TiempoManager.GetInstancia() == null)
-            new GameObject("TiempoManager").AddComponent<TiempoManager>();
     }
 
     void IGameSparksObservador.ActualizarGameSparksObservador(int estado) => ultimoEstado = estado;
@@ -31,7 +28,8 @@ public class GameSparksTests : IGameSparksObservador
     private string Jugador(string nombre)
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(carpeta, nombre + ".json"));
-        StandInPlayer.Reset();
+        Escena.NuevoArranque();
+        new GameObject("TiempoManager").AddComponent<TiempoManager>();
         string id = null;
         new DeviceAuthenticationRequest().SetDisplayName(nombre).Send(r => id = r.UserId);
         Assert.True(StandInPlayer.RunUntil(() => id != null, 5));
@@ -145,12 +143,13 @@ public class GameSparksTests : IGameSparksObservador
     [Fact]
     public void DosJugadoresCompartenUnaLigaYVenLaVictoriaDesdeCadaLado()
     {
-        JugadorManager jugador = JugadorManager.GetInstancia();
         string ana = Jugador("Ana");
+        JugadorManager jugador = JugadorManager.GetInstancia();
         Correr(jugador.CrearLigaGameSparks("Amigos", StandInPlayer.Host));
         string codigo = jugador.GetLigaUsuario().Get_Id();
 
         Jugador("Beto");
+        jugador = JugadorManager.GetInstancia();
         Correr(jugador.UnirseLigaGameSparks("NOEXISTE", StandInPlayer.Host));
         Assert.Null(jugador.GetLigaUsuario());
         Correr(jugador.UnirseLigaGameSparks(codigo, StandInPlayer.Host));
@@ -162,6 +161,7 @@ public class GameSparksTests : IGameSparksObservador
         Assert.Equal(new[] { 0, 1 }, jugador.GetLigaUsuario().GetVictorias());
 
         Jugador("Ana");
+        jugador = JugadorManager.GetInstancia();
         Correr(jugador.GetLigaUsuarioGameSparks(StandInPlayer.Host));
         Assert.Equal(new[] { 0, 3 }, jugador.GetLigaUsuario().GetResultados());
         Correr(jugador.SalirseLigaGameSparks(StandInPlayer.Host));
@@ -173,7 +173,7 @@ public class GameSparksTests : IGameSparksObservador
     public void GuardarSinCuentaEnElDispositivoAvisaDelErrorALosObservadores()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(carpeta, "sin-cuenta.json"));
-        StandInPlayer.Reset();
+        Escena.NuevoArranque();
         GameSparksManager gs = GameSparksManager.GetInstancia();
         gs.AñadirGameSparksObservador(this);
         try

@@ -34,7 +34,7 @@ public class LuchadorTests : IGameSparksObservador
     // A new signed-in player with its shelter saved, loaded as the sign-in loads it.
     private static void Jugador()
     {
-        StandInPlayer.Reset();
+        Escena.NuevoArranque();
         // RefugioManager keeps the TiempoManager that exists when it is first created.
         if (TiempoManager.GetInstancia() == null)
             new GameObject("TiempoManager").AddComponent<TiempoManager>();

@@ -17,7 +17,7 @@ public class MonedaTests
         Directory.CreateDirectory(carpeta);
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(carpeta, "PlayerPrefs.json"));
         Environment.SetEnvironmentVariable("GAMESPARKS_DATOS", Path.Combine(carpeta, "GameSparks.json"));
-        StandInPlayer.Reset();
+        Escena.NuevoArranque();
         bool dentro = false;
         new DeviceAuthenticationRequest().SetDisplayName("Tendero").Send(r => dentro = !r.HasErrors);
         Assert.True(StandInPlayer.RunUntil(() => dentro, 5));
