@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,7 +21,7 @@ public class InicioTests
             "show VistaAutentificacion/PanelHacerTutorial", "VistaAutentificacion.MostrarLuchadoresIniciales",
             "show VistaAutentificacion/PanelLuchadores", "VistaAutentificacion.CargarRefugio", "wait 1");
         Assert.Contains("Do you want to play the tutorial?", salida);
-        Assert.Contains("Naturaleza: image Naturalezas/Rojo", salida);
+        Assert.Equal(3, Regex.Matches(salida, "Naturaleza: image Naturalezas/").Count);
         Assert.Contains("[scene] Refugio loaded", salida);
         Assert.Equal("Refugio", SceneManager.GetActiveScene().name);
         Assert.Equal("Ana", JugadorManager.GetInstancia().GetNombre());

@@ -107,7 +107,8 @@ public class TiendaTests
             "tap VistaSalaTienda/ContentMovimientos/FilaMovimientos(Clone)/Movimiento0", "show VistaSalaTienda/PopUpAvisoPagar",
             "tap VistaSalaTienda/PopUpAvisoPagar/Aceptar", "wait 1");
         Assert.Contains("Mensaje2: \"5000 Coins?\"", salida);
-        Assert.Contains("Naturaleza: image Naturalezas/Rojo", salida);
+        // A red fighter, or now and then a grey one (LuchadorGenerico)
+        Assert.Matches("Naturaleza: image Naturalezas/(Rojo|Gris)", salida);
         Assert.Contains("Mensaje2: \"Collar de cuero del toro?\"", salida);
         Assert.Contains("Mensaje2: \"" + Luchadores().GetMovimientosRojo()[0].GetNombre() + "?\"", salida);
 

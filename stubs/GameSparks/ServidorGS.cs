@@ -1,7 +1,8 @@
 // Stand-in for the game's GameSparks backend (its accounts, its event scripts and its player store),
 // answering in-process. Every account and its player document, plus the leagues the players share,
 // live in one JSON file (env GAMESPARKS_DATOS, default GameSparks.json in the working directory),
-// read and written on every request. Server time is the player's virtual clock (StandInPlayer.Now).
+// read and written on every request. Server time is the player's virtual clock (StandInPlayer.Now),
+// carried on from the last time the server gave (kept in the file), so a new run never goes back in time.
 // The game's current version and news come from GameSparks/servidor.json next to the build.
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,22 @@ namespace GameSparks.Core
 
         private static string Ruta => Environment.GetEnvironmentVariable("GAMESPARKS_DATOS") ?? "GameSparks.json";
 
-        private static long AhoraMs => (long)(StandInPlayer.Now - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+        private static DateTime inicioPartida;
+        private static TimeSpan desfase;
+        private static DateTime ahora;
+
+        private static long AhoraMs => (long)(ahora - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+
+        private static void Reloj(JObject raiz)
+        {
+            if (StandInPlayer.startUtc != inicioPartida)
+            {
+                inicioPartida = StandInPlayer.startUtc;
+                desfase = TimeSpan.FromTicks(Math.Max(0, ((long?)raiz["reloj"] ?? 0) - StandInPlayer.Now.Ticks));
+            }
+            ahora = StandInPlayer.Now + desfase;
+            raiz["reloj"] = ahora.Ticks;
+        }
 
         internal static JObject Cargar()
         {
@@ -103,6 +119,7 @@ namespace GameSparks.Core
                     return new GSData(p.respuesta);
                 }
                 p.raiz = Cargar();
+                Reloj(p.raiz);
                 p.jugador = Jugador(p.raiz) ?? throw new InvalidOperationException("no account on this device");
                 if (!scripts.TryGetValue(clave ?? "", out Action<Peticion> script))
                     throw new InvalidOperationException("unknown event key");
@@ -213,7 +230,7 @@ namespace GameSparks.Core
             var s = new Dictionary<string, Action<Peticion>>
             {
                 ["CARGAR_DATOS"] = p => p.respuesta = (JObject)p.jugador["datos"].DeepClone(),
-                ["GET_TIEMPO"] = p => p.respuesta["tiempo"] = StandInPlayer.Now.Ticks,
+                ["GET_TIEMPO"] = p => p.respuesta["tiempo"] = ahora.Ticks,
 
                 // Jugador
                 ["ACTUALIZAR_AVATAR"] = p => p.Parte("jugador")["rivalAVATAR"] = p.Int("AVATAR"),

@@ -23,7 +23,7 @@ namespace UnityEngine
         private static readonly List<(int frame, Action action)> later = new List<(int, Action)>();
         internal static double elapsed;
         internal static int frameCount;
-        private static DateTime startUtc = DateTime.UtcNow;
+        internal static DateTime startUtc = DateTime.UtcNow;
         private static MonoBehaviour host;
 
         internal sealed class Invocation { internal MonoBehaviour owner; internal string method; internal double at; internal float repeat; }
