@@ -180,13 +180,22 @@ public class ControladorAutentificacion
         yield return mono.StartCoroutine(modeloGameSparks.CargarDatosJugador(mono));
 
         vista.ActivarManagers();
+        CargarManagers();
+
+        vista.EmpezarCargaEscenaRefugio(JugadorManager.GetInstancia().GetEsTutorial() == 1);
+    }
+
+    /// <summary>
+    /// Hands each part of the downloaded player to its manager; TiempoManager must be awake.
+    /// </summary>
+    public static void CargarManagers()
+    {
+        GameSparksManager modeloGameSparks = GameSparksManager.GetInstancia();
         LuchadoresManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("luchadores"));
         RefugioManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("refugio"));
         JugadorManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("jugador"));
         MonedaManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("monedas"));
         TiempoManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("tiempos"));
-
-        vista.EmpezarCargaEscenaRefugio(JugadorManager.GetInstancia().GetEsTutorial() == 1);
     }
 
     public void CambiarTutorialTerminado()

@@ -457,9 +457,7 @@ public class GameSparksManager
 
 	public IEnumerator GetLigas(MonoBehaviour mono)
 	{
-		yield return mono.StartCoroutine(Enviar(new LogEventRequest().SetEventKey("GET_LIGAS"), GuardarLigaUsuario));
-		// The league's countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads the server time
-		yield return mono.StartCoroutine(GetTiempoGameSparks(mono));
+		yield return mono.StartCoroutine(EnviarLiga(new LogEventRequest().SetEventKey("GET_LIGAS"), mono));
 	}
 
 	/// <summary>
@@ -467,10 +465,7 @@ public class GameSparksManager
 	/// </summary>
 	public IEnumerator CrearLiga(string nombreLiga, MonoBehaviour mono)
 	{
-		yield return mono.StartCoroutine(Enviar(new LogEventRequest().SetEventKey("CREAR_LIGA")
-			.SetEventAttribute("NOMBRE", nombreLiga), GuardarLigaUsuario));
-		// The league's countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads the server time
-		yield return mono.StartCoroutine(GetTiempoGameSparks(mono));
+		yield return mono.StartCoroutine(EnviarLiga(new LogEventRequest().SetEventKey("CREAR_LIGA").SetEventAttribute("NOMBRE", nombreLiga), mono));
 	}
 
 	/// <summary>
@@ -478,9 +473,16 @@ public class GameSparksManager
 	/// </summary>
 	public IEnumerator UnirseLiga(string idLiga, MonoBehaviour mono)
 	{
-		yield return mono.StartCoroutine(Enviar(new LogEventRequest().SetEventKey("UNIRSE_LIGA")
-			.SetEventAttribute("ID", idLiga), GuardarLigaUsuario));
-		// The league's countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads the server time
+		yield return mono.StartCoroutine(EnviarLiga(new LogEventRequest().SetEventKey("UNIRSE_LIGA").SetEventAttribute("ID", idLiga), mono));
+	}
+
+	/// <summary>
+	/// A request answered with the player's league, then the server time, which the league's
+	/// countdown (ControladorSalaLigas.GetTiempoRestanteLiga) reads.
+	/// </summary>
+	private IEnumerator EnviarLiga(LogEventRequest peticion, MonoBehaviour mono)
+	{
+		yield return mono.StartCoroutine(Enviar(peticion, GuardarLigaUsuario));
 		yield return mono.StartCoroutine(GetTiempoGameSparks(mono));
 	}
 

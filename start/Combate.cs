@@ -200,16 +200,5 @@ public static partial class Program
             }
             return partidas;
         }
-
-        // Each named field of the script gets a child of the panel, of the field's type.
-        static void Campos(MonoBehaviour script, GameObject panel, bool activos, params string[] campos)
-        {
-            foreach (string campo in campos)
-            {
-                System.Reflection.FieldInfo f = script.GetType().GetField(campo);
-                GameObject hijo = Hijo(panel.transform, campo, activos);
-                f.SetValue(script, f.FieldType == typeof(GameObject) ? hijo : (object)hijo.AddComponent(f.FieldType));
-            }
-        }
     }
 }

@@ -51,9 +51,7 @@ public static partial class Program
         // The nickname field and its Continue button, wired as in the scene.
         vista.Nick = Hijo(vista.HUDElegirNombre.transform, "Nick", true).AddComponent<InputField>();
         vista.Nick.onValueChanged.AddListener(_ => vista.NickModificado());
-        vista.ContinuarCreacionUsuario = Hijo(vista.HUDElegirNombre.transform, "ContinuarCreacionUsuario", true).AddComponent<Button>();
-        vista.ContinuarCreacionUsuario.onClick.AddListener(vista.EmpezarCreacionUsuario);
-        Texto(vista.ContinuarCreacionUsuario.transform, "Texto", "Continue");
+        vista.ContinuarCreacionUsuario = Boton(vista.HUDElegirNombre.transform, "ContinuarCreacionUsuario", "Continue", vista.EmpezarCreacionUsuario);
 
         VistaErrorConexion error = new GameObject("VistaErrorConexion").AddComponent<VistaErrorConexion>();
         error.Carga = Hijo(error.transform, "Carga", false);
@@ -92,10 +90,28 @@ public static partial class Program
     /// gets an inactive child of that name.</summary>
     static void Ocultos(MonoBehaviour script, params string[] campos)
     {
+        Campos(script, script.gameObject, false, campos);
+    }
+
+    /// <summary>Each named field of the script gets a child of the window, of the field's type
+    /// (a GameObject field the child itself).</summary>
+    static void Campos(MonoBehaviour script, GameObject ventana, bool activos, params string[] campos)
+    {
         foreach (string campo in campos)
         {
-            script.GetType().GetField(campo).SetValue(script, Hijo(script.transform, campo, false));
+            System.Reflection.FieldInfo f = script.GetType().GetField(campo);
+            GameObject hijo = Hijo(ventana.transform, campo, activos);
+            f.SetValue(script, f.FieldType == typeof(GameObject) ? hijo : (object)hijo.AddComponent(f.FieldType));
         }
+    }
+
+    /// <summary>A button with its label, wired as in the scene.</summary>
+    static Button Boton(Transform padre, string nombre, string texto, UnityEngine.Events.UnityAction accion)
+    {
+        Button boton = Hijo(padre, nombre, true).AddComponent<Button>();
+        boton.onClick.AddListener(accion);
+        Texto(boton.transform, "Texto", texto);
+        return boton;
     }
 
     /// <summary>n children of the parent named nombre0, nombre1...; for the scene's collections.</summary>

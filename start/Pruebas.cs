@@ -38,11 +38,7 @@ public static partial class Program
         GameObject managers = new GameObject("managers");
         managers.AddComponent<TiempoManager>();
         managers.AddComponent<UnityAdsManager>();
-        LuchadoresManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("luchadores"));
-        RefugioManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("refugio"));
-        JugadorManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("jugador"));
-        MonedaManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("monedas"));
-        TiempoManager.GetInstancia().CargarDatos(modeloGameSparks.GetDatosJugador("tiempos"));
+        ControladorAutentificacion.CargarManagers();
     }
 
     static void EscenaPrueba()

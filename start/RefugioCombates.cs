@@ -128,23 +128,17 @@ public static partial class Program
             (ligas.PanelLiga, "Salir", "Leave", ligas.AbrirPopUpSalirseLiga),
             (ligas.PanelLiga, "Cerrar", "Close", ligas.CerrarPanelLiga) })
         {
-            Button boton = Hijo(padre.transform, nombre, true).AddComponent<Button>();
-            boton.onClick.AddListener(accion);
-            Texto(boton.transform, "Texto", texto);
+            Boton(padre.transform, nombre, texto, accion);
         }
         ligas.TituloLiga = Texto(ligas.PanelLiga.transform, "TituloLiga", "");
         ligas.TiempoLiga = Texto(ligas.PanelLiga.transform, "TiempoLiga", "");
         ligas.Content = Hijo(ligas.PanelLiga.transform, "Content", true).GetComponent<RectTransform>();
         ligas.CampoCrearLiga = Hijo(ligas.PopUpCrearLiga.transform, "CampoCrearLiga", true).AddComponent<InputField>();
         ligas.CampoCrearLiga.onValueChanged.AddListener(_ => ligas.CambiarTextoCrearLiga());
-        ligas.BotonCrearLiga = Hijo(ligas.PopUpCrearLiga.transform, "BotonCrearLiga", true).AddComponent<Button>();
-        ligas.BotonCrearLiga.onClick.AddListener(ligas.CrearLiga);
-        Texto(ligas.BotonCrearLiga.transform, "Texto", "Create");
+        ligas.BotonCrearLiga = Boton(ligas.PopUpCrearLiga.transform, "BotonCrearLiga", "Create", ligas.CrearLiga);
         ligas.CampoUnirseLiga = Hijo(ligas.PopUpUnirseLiga.transform, "CampoUnirseLiga", true).AddComponent<InputField>();
         ligas.CampoUnirseLiga.onValueChanged.AddListener(_ => ligas.CambiarTextoUnirseLiga());
-        ligas.BotonUnirseLiga = Hijo(ligas.PopUpUnirseLiga.transform, "BotonUnirseLiga", true).AddComponent<Button>();
-        ligas.BotonUnirseLiga.onClick.AddListener(ligas.UnirseLiga);
-        Texto(ligas.BotonUnirseLiga.transform, "Texto", "Join");
+        ligas.BotonUnirseLiga = Boton(ligas.PopUpUnirseLiga.transform, "BotonUnirseLiga", "Join", ligas.UnirseLiga);
         foreach (GameObject popup in new[] { ligas.PopUpAviso, ligas.PopUpInfo })
         {
             Texto(popup.transform, "Mensaje", "");

@@ -19,9 +19,9 @@ public static partial class Program
         VistaCrearSala crear = Vista<VistaCrearSala>();
         crear.salaTienda = 2;
         Ocultos(crear, "HUDCrearSala", "PopUpAviso", "PopUpInfo", "PopUpAvisoPagar");
-        EnVentana(crear, crear.HUDCrearSala, true, "Nombre", "DescripcionAvanzada", "TiempoConstruccion", "Cronometro",
+        Campos(crear, crear.HUDCrearSala, true, "Nombre", "DescripcionAvanzada", "TiempoConstruccion", "Cronometro",
             "PanelNegroTiempo", "NivelMinimo", "Foto", "CrearSala", "CosteCrearSala", "FotoDineroCrearSala", "Siguiente", "Atras");
-        EnVentana(crear, crear.HUDCrearSala, false, "ConsejoCara", "ConsejoSala");
+        Campos(crear, crear.HUDCrearSala, false, "ConsejoCara", "ConsejoSala");
         crear.CrearSala.onClick.AddListener(crear.AbrirPopUp);
         crear.Siguiente.AddComponent<Button>().onClick.AddListener(crear.SiguienteSala);
         crear.Atras.AddComponent<Button>().onClick.AddListener(crear.AtrasSala);
@@ -34,9 +34,9 @@ public static partial class Program
         VistaTiempoConstruirMejorarSala tiempo = Vista<VistaTiempoConstruirMejorarSala>();
         tiempo.salaTienda = 2;
         Ocultos(tiempo, "HUDTiempoCrearMejorarSala", "PopUpAviso", "PopUpAvisoPagar");
-        EnVentana(tiempo, tiempo.HUDTiempoCrearMejorarSala, true, "Nombre", "Descripcion", "Nivel", "Tiempo", "Dientes",
+        Campos(tiempo, tiempo.HUDTiempoCrearMejorarSala, true, "Nombre", "Descripcion", "Nivel", "Tiempo", "Dientes",
             "AcabarAhora", "ImagenDiente", "AcabarConstruccionMejora");
-        EnVentana(tiempo, tiempo.HUDTiempoCrearMejorarSala, false, "ConsejoSala", "ConsejoCara");
+        Campos(tiempo, tiempo.HUDTiempoCrearMejorarSala, false, "ConsejoSala", "ConsejoCara");
         tiempo.AcabarAhora.text = "Finish now";
         tiempo.AcabarConstruccionMejora.onClick.AddListener(tiempo.AbrirPopUp);
         tiempo.ConsejoCara.AddComponent<Button>().onClick.AddListener(tiempo.AbrirPanelConsejoSala);
@@ -60,17 +60,6 @@ public static partial class Program
             tiempo.PopUpAvisoPagar, tiempo.ConsejoSala, mejorar.PopUpAvisoPagar, mejorar.PopUpInfo })
         {
             Hijo(ventana.transform, "Cerrar", true).AddComponent<Button>().onClick.AddListener(() => ventana.SetActive(false));
-        }
-
-        // Each named field of the script gets a child of the window, of the field's type.
-        static void EnVentana(MonoBehaviour script, GameObject ventana, bool activos, params string[] campos)
-        {
-            foreach (string campo in campos)
-            {
-                System.Reflection.FieldInfo f = script.GetType().GetField(campo);
-                GameObject hijo = Hijo(ventana.transform, campo, activos);
-                f.SetValue(script, f.FieldType == typeof(GameObject) ? hijo : hijo.AddComponent(f.FieldType));
-            }
         }
     }
 }

@@ -56,11 +56,11 @@ public static partial class Program
         Ocultos(tienda, "HUDSalaTienda", "PanelLuchadorCompradoTienda", "PopUpAvisoPagar", "PopUpAviso", "PopUpInfo", "PopUpCompraOnline", "ConsejoSala");
         Transform hudTienda = tienda.HUDSalaTienda.transform;
         tienda.PanelTienda = Hijo(hudTienda, "PanelTienda", true);
-        BotonTienda(tienda.PanelTienda.transform, "RecursosHumanos", "Fighters", () => tienda.RecursosHumanosAbrirPanel(false));
-        BotonTienda(tienda.PanelTienda.transform, "Equipamiento", "Equipment", () => tienda.EquipamientoAbrirPanel(false));
-        BotonTienda(tienda.PanelTienda.transform, "Movimientos", "Movements", () => tienda.MovimientosAbrirPanel(false));
-        BotonTienda(tienda.PanelTienda.transform, "Botin", "Resources", () => tienda.BotinAbrirPanel(false));
-        BotonTienda(hudTienda, "Cerrar", "Close", tienda.CerrarHUDTienda);
+        Boton(tienda.PanelTienda.transform, "RecursosHumanos", "Fighters", () => tienda.RecursosHumanosAbrirPanel(false));
+        Boton(tienda.PanelTienda.transform, "Equipamiento", "Equipment", () => tienda.EquipamientoAbrirPanel(false));
+        Boton(tienda.PanelTienda.transform, "Movimientos", "Movements", () => tienda.MovimientosAbrirPanel(false));
+        Boton(tienda.PanelTienda.transform, "Botin", "Resources", () => tienda.BotinAbrirPanel(false));
+        Boton(hudTienda, "Cerrar", "Close", tienda.CerrarHUDTienda);
         tienda.ConsejoCara = Hijo(hudTienda, "ConsejoCara", false);
         tienda.PanelScroll = Hijo(hudTienda, "PanelScroll", false);
         Transform panelScroll = tienda.PanelScroll.transform;
@@ -132,11 +132,11 @@ public static partial class Program
         info.HUDScrollView = scroll.HUDScrollView;
         Ocultos(info, "InfoDetalladaPersonaje", "PopUpVenderLuchador", "PopUpInfo", "ConsejoSala");
         GameObject ficha = info.InfoDetalladaPersonaje;
-        EnFicha(ficha, true, "Nombre", "Apodo", "Nivel", "Siguiente", "SiguienteInfo", "Atras", "AtrasInfo", "BotonVenderLuchador", "Seleccionar");
-        EnFicha(ficha, false, "FondoLibre", "FondoOcupado", "LuchadorSeleccionar", "LuchadorNoSeleccionar");
+        Campos(info, ficha, true, "Nombre", "Apodo", "Nivel", "Siguiente", "SiguienteInfo", "Atras", "AtrasInfo", "BotonVenderLuchador", "Seleccionar");
+        Campos(info, ficha, false, "FondoLibre", "FondoOcupado", "LuchadorSeleccionar", "LuchadorNoSeleccionar");
         EtiquetasOcultas(info.LuchadorSeleccionar.transform, CalidadesLuchador);
         EtiquetasOcultas(info.LuchadorNoSeleccionar.transform, CalidadesLuchador);
-        EnFicha(ficha, false, "InfoLuchador", "InfoMovimientos", "InfoLore");
+        Campos(info, ficha, false, "InfoLuchador", "InfoMovimientos", "InfoLore");
         info.SiguienteInfo.transform.SetParent(info.Siguiente.transform, false);
         info.AtrasInfo.transform.SetParent(info.Atras.transform, false);
         info.Siguiente.AddComponent<Button>().onClick.AddListener(info.SiguientePantalla);
@@ -144,42 +144,22 @@ public static partial class Program
         info.BotonVenderLuchador.AddComponent<Button>().onClick.AddListener(info.AbrirPopUpVenderLuchador);
         Texto(info.BotonVenderLuchador.transform, "Texto", "Sell");
         Texto(info.Seleccionar.transform, "Texto", "Select");
-        EnFicha(info.InfoLuchador, true, "VidaActual", "FuerzaActual", "AgilidadActual", "TecnicaActual", "DefensaActual",
+        Campos(info, info.InfoLuchador, true, "VidaActual", "FuerzaActual", "AgilidadActual", "TecnicaActual", "DefensaActual",
             "FuerzaMaxima", "AgilidadMaxima", "TecnicaMaxima", "DefensaMaxima", "FuerzaBonificacion", "AgilidadBonificacion",
             "TecnicaBonificacion", "DefensaBonificacion", "ExperienciaActual", "ExperienciaMaxima", "ExperienciaBarra",
             "NaturalezaLuchador", "NombreObjeto", "ImagenObjeto");
-        EnFicha(info.InfoLuchador, false, "BonusLuchador", "ObjetoNoEquipado", "ConsejoCaraEstadisticas");
+        Campos(info, info.InfoLuchador, false, "BonusLuchador", "ObjetoNoEquipado", "ConsejoCaraEstadisticas");
         info.Bonus = Texto(info.BonusLuchador.transform, "Bonus", "");
         Texto(info.ObjetoNoEquipado.transform, "Texto", "No item");
-        EnFicha(info.InfoMovimientos, true, "Movimiento1Nombre", "Movimiento1Poder", "Movimiento1Fondo", "Movimiento1Tipo",
+        Campos(info, info.InfoMovimientos, true, "Movimiento1Nombre", "Movimiento1Poder", "Movimiento1Fondo", "Movimiento1Tipo",
             "Movimiento2Nombre", "Movimiento2Poder", "Movimiento2Fondo", "Movimiento2Tipo",
             "Movimiento3Nombre", "Movimiento3Poder", "Movimiento3Fondo", "Movimiento3Tipo");
-        EnFicha(info.InfoMovimientos, false, "ConsejoCaraMovimientos");
-        EnFicha(info.InfoLore, true, "Lore");
+        Campos(info, info.InfoMovimientos, false, "ConsejoCaraMovimientos");
+        Campos(info, info.InfoLore, true, "Lore");
         Texto(info.PopUpVenderLuchador.transform, "Mensaje", "");
         Texto(info.PopUpVenderLuchador.transform, "Dinero", "");
         Hijo(info.PopUpVenderLuchador.transform, "Aceptar", true).AddComponent<Button>().onClick.AddListener(info.VenderLuchador);
         Texto(info.PopUpInfo.transform, "Mensaje", "");
-
-        // Each named field of the sheet gets a child of the window, of the field's type.
-        void EnFicha(GameObject ventana, bool activos, params string[] campos)
-        {
-            foreach (string campo in campos)
-            {
-                System.Reflection.FieldInfo f = typeof(VistaInfoPersonaje).GetField(campo);
-                GameObject hijo = Hijo(ventana.transform, campo, activos);
-                f.SetValue(info, f.FieldType == typeof(GameObject) ? hijo : hijo.AddComponent(f.FieldType));
-            }
-        }
-    }
-
-    /// <summary>A button with its label, wired as in the scene.</summary>
-    static Button BotonTienda(Transform padre, string nombre, string texto, UnityEngine.Events.UnityAction accion)
-    {
-        Button boton = Hijo(padre, nombre, true).AddComponent<Button>();
-        boton.onClick.AddListener(accion);
-        Texto(boton.transform, "Texto", texto);
-        return boton;
     }
 
     /// <summary>The quality badges the code turns on, as "Name=label" pairs.</summary>

@@ -41,11 +41,7 @@ public class GameSparksTests : IGameSparksObservador
     {
         GameSparksManager gs = GameSparksManager.GetInstancia();
         Correr(gs.CargarDatosJugador(StandInPlayer.Host));
-        JugadorManager.GetInstancia().CargarDatos(gs.GetDatosJugador("jugador"));
-        LuchadoresManager.GetInstancia().CargarDatos(gs.GetDatosJugador("luchadores"));
-        RefugioManager.GetInstancia().CargarDatos(gs.GetDatosJugador("refugio"));
-        TiempoManager.GetInstancia().CargarDatos(gs.GetDatosJugador("tiempos"));
-        MonedaManager.GetInstancia().CargarDatos(gs.GetDatosJugador("monedas"));
+        ControladorAutentificacion.CargarManagers();
     }
 
     // What the sign-up gives a new player: the starting shelter and three new fighters on the throne,

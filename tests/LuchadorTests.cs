@@ -54,10 +54,7 @@ public class LuchadorTests : IGameSparksObservador
     {
         GameSparksManager gs = GameSparksManager.GetInstancia();
         Correr(gs.CargarDatosJugador(StandInPlayer.Host));
-        JugadorManager.GetInstancia().CargarDatos(gs.GetDatosJugador("jugador"));
-        LuchadoresManager.GetInstancia().CargarDatos(gs.GetDatosJugador("luchadores"));
-        RefugioManager.GetInstancia().CargarDatos(gs.GetDatosJugador("refugio"));
-        TiempoManager.GetInstancia().CargarDatos(gs.GetDatosJugador("tiempos"));
+        ControladorAutentificacion.CargarManagers();
         return gs.GetDatosJugador("tiempos");
     }
 
