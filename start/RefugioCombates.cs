@@ -158,6 +158,7 @@ public static partial class Program
         }
         // A ranking row: place, name, wins, the rematch button and the win/loss marks, hidden.
         ligas.PrefabLiga = Resources.Load<GameObject>("FilaLiga");
+        if (ligas.PrefabLiga.GetComponentsInChildren<Transform>(true).Length > 1) return;
         foreach (string campo in new[] { "Posicion", "Nombre", "Victorias" })
         {
             Texto(ligas.PrefabLiga.transform, campo, "");

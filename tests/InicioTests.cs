@@ -34,16 +34,24 @@ public class InicioTests
     public void JugadorQueVuelveCargaLosMismosDatos()
     {
         Escena.NuevoJugador(carpeta, "Bea");
+        // A build started, and ten minutes played after the last server request.
+        Escena.Jugar("Sala4.SalaPulsada", "tap VistaCrearSala/CrearSala", "tap VistaCrearSala/PopUpAvisoPagar/Aceptar", "wait 600");
         int[] equipo = (int[])JugadorManager.GetInstancia().GetEquipoTrono().Clone();
         int dinero = MonedaManager.GetInstancia().GetCantidadActualDinero();
 
         Escena.Abrir(carpeta, "SplashScreen");
-        string salida = Escena.Jugar("wait 3");
+        string salida = Escena.Jugar("wait 3", "Sala4.SalaPulsada", "show VistaTiempoConstruirMejorarSala/HUDTiempoCrearMejorarSala/Tiempo");
         Assert.Contains("[scene] Refugio loaded", salida);
+        Assert.Contains("Tiempo: \"49m", salida);
         Assert.Equal("Bea", JugadorManager.GetInstancia().GetNombre());
         Assert.Equal(equipo, JugadorManager.GetInstancia().GetEquipoTrono());
         Assert.Equal(dinero, MonedaManager.GetInstancia().GetCantidadActualDinero());
         Assert.Equal(3, LuchadoresManager.GetInstancia().GetLuchadoresID().Count);
+
+        // A day played at the end of a run is a day gone by for the next one.
+        Escena.Jugar("wait 86400");
+        Escena.Abrir(carpeta, "SplashScreen");
+        Assert.Contains("consecutiveDay: \"2 consecutive days\"", Escena.Jugar("wait 3", "show RecompensaDiaria"));
     }
 
     [Fact]

@@ -124,5 +124,8 @@ public class SalasTests
         Assert.Equal(5.21f, camara.position.y, 2);
         Assert.Contains("Here you can pick the type of room that you want to build.", salida);
         Assert.EndsWith("(nothing on screen)", salida.Trim());
+        // The first back press only closes the window; the next one leaves the game.
+        Assert.DoesNotContain("moveTaskToBack", salida);
+        Assert.Contains("moveTaskToBack(True)", Escena.Jugar("key Escape"));
     }
 }

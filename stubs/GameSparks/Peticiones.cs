@@ -58,14 +58,4 @@ namespace GameSparks.Api.Requests
             ServidorGS.Responder(() => callback(respuesta));
         }
     }
-
-    /// <summary>The signed-in account's id and name; errors when this device has no account.</summary>
-    public class AccountDetailsRequest
-    {
-        public void Send(Action<AccountDetailsResponse> callback)
-        {
-            AccountDetailsResponse respuesta = ServidorGS.DetallesCuenta();
-            ServidorGS.Responder(() => callback(respuesta));
-        }
-    }
 }

@@ -21,14 +21,7 @@ namespace GameSparks.Api.Responses
     public class AuthenticationResponse : GSTypedResponse
     {
         public string UserId { get; internal set; }
-        public string DisplayName { get; internal set; }
         /// <summary>True when this request created the account.</summary>
         public bool NewPlayer { get; internal set; }
-    }
-
-    public class AccountDetailsResponse : GSTypedResponse
-    {
-        public string UserId { get; internal set; }
-        public string DisplayName { get; internal set; }
     }
 }

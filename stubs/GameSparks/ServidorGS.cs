@@ -2,7 +2,7 @@
 // answering in-process. Every account and its player document, plus the leagues the players share,
 // live in one JSON file (env GAMESPARKS_DATOS, default GameSparks.json in the working directory),
 // read and written on every request. Server time is the player's virtual clock (StandInPlayer.Now),
-// carried on from the last time the server gave (kept in the file), so a new run never goes back in time.
+// carried on from all the game time the last run played (kept in the file when a run ends), as real time would.
 // The game's current version and news come from GameSparks/servidor.json next to the build.
 using System;
 using System.Collections.Generic;
@@ -24,8 +24,11 @@ namespace GameSparks.Core
         private static string Ruta => Environment.GetEnvironmentVariable("GAMESPARKS_DATOS") ?? "GameSparks.json";
 
         private static DateTime inicioPartida;
+        private static string rutaPartida;
         private static TimeSpan desfase;
         private static DateTime ahora;
+
+        static ServidorGS() => StandInPlayer.RunEnded += GuardarReloj;
 
         private static long AhoraMs => (long)(ahora - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 
@@ -34,10 +37,20 @@ namespace GameSparks.Core
             if (StandInPlayer.startUtc != inicioPartida)
             {
                 inicioPartida = StandInPlayer.startUtc;
+                rutaPartida = Ruta;
                 desfase = TimeSpan.FromTicks(Math.Max(0, ((long?)raiz["reloj"] ?? 0) - StandInPlayer.Now.Ticks));
             }
             ahora = StandInPlayer.Now + desfase;
             raiz["reloj"] = ahora.Ticks;
+        }
+
+        /// <summary>At the end of a run, keeps in its server file all the game time it played.</summary>
+        private static void GuardarReloj()
+        {
+            if (inicioPartida != StandInPlayer.startUtc || !File.Exists(rutaPartida)) return;
+            JObject raiz = Leer(File.ReadAllText(rutaPartida));
+            Reloj(raiz);
+            File.WriteAllText(rutaPartida, raiz.ToString());
         }
 
         internal static JObject Cargar()
@@ -96,15 +109,9 @@ namespace GameSparks.Core
                 raiz["jugadores"][id] = jugador;
                 Guardar(raiz);
             }
-            return new AuthenticationResponse { UserId = (string)jugador["id"], DisplayName = (string)jugador["nombre"], NewPlayer = nuevo };
+            return new AuthenticationResponse { UserId = (string)jugador["id"], NewPlayer = nuevo };
         }
 
-        internal static AccountDetailsResponse DetallesCuenta()
-        {
-            JObject jugador = Jugador(Cargar());
-            if (jugador == null) return new AccountDetailsResponse { HasErrors = true };
-            return new AccountDetailsResponse { UserId = (string)jugador["id"], DisplayName = (string)jugador["nombre"] };
-        }
 
         /// <summary>Runs the script of an event key for the signed-in player; null means an error response.</summary>
         internal static GSData Evento(string clave, Dictionary<string, object> atributos)

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's built-in components the scripts touch: Animator (state and a
-// normalizedTime that grows by 1 a second), AudioSource/AudioListener (silent, records what was
-// played), Camera, SpriteRenderer, Canvas and BoxCollider. Nothing is drawn or heard.
+// normalizedTime that grows by 1 a second), AudioSource/AudioListener (silent), Camera, SpriteRenderer, Canvas and BoxCollider. Nothing is drawn or heard.
 using System.Linq;
 
 namespace UnityEngine
@@ -9,7 +8,6 @@ namespace UnityEngine
     {
         internal string state;
         public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => state == name;
     }
 
     /// <summary>Play(state) records the state; its normalizedTime counts seconds of virtual time since then.</summary>
@@ -24,10 +22,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public AudioClip lastPlayed { get; private set; }
-        public void Play() => lastPlayed = clip;
-        public void PlayOneShot(AudioClip oneShot) => lastPlayed = oneShot;
+        public void Play() { }
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public static class AudioListener
@@ -55,12 +51,7 @@ namespace UnityEngine
         public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
     }
 
-    public class Renderer : Component
-    {
-        public string sortingLayerName = "Default";
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;

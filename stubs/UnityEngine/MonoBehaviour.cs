@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour with its coroutines (Coroutine, WaitForSeconds; a yielded
-// IEnumerator or Coroutine is waited for) and Invoke/InvokeRepeating/CancelInvoke by method name. The frame loop that drives them is StandInPlayer (StandInPlayer.cs).
+// IEnumerator or Coroutine is waited for) and InvokeRepeating/CancelInvoke by method name. The frame loop that drives them is StandInPlayer (StandInPlayer.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,17 +24,11 @@ namespace UnityEngine
             StandInPlayer.Step(c);
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in StandInPlayer.coroutines.Where(c => c.owner == (object)this && c.stack.LastOrDefault() == routine)) c.done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in StandInPlayer.coroutines.Where(c => c.owner == (object)this)) c.done = true;
         }
 
-        public void Invoke(string methodName, float time) => StandInPlayer.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => StandInPlayer.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => StandInPlayer.invokes.RemoveAll(i => i.owner == (object)this);
         public void CancelInvoke(string methodName) => StandInPlayer.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);

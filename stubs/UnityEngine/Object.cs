@@ -21,7 +21,6 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !(o == null);
         public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().Name + ")";
@@ -56,8 +55,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null ? !isAsset : transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(transform.root.gameObject.sceneData);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -109,8 +106,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             Subtree(includeInactive).SelectMany(g => g.components).Where(c => !c.markedForDestroy).OfType<T>().ToArray();
-
-        public static GameObject Find(string name) => StandInPlayer.FindGameObject(name);
     }
 
     public class Component : Object
@@ -119,14 +114,11 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public Transform transform => go.transform;
         public override string name { get => go._name; set => go._name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component

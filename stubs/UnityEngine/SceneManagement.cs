@@ -90,9 +90,6 @@ namespace UnityEngine
         /// Awake, OnEnable) once build returns, as a loaded scene's scripts do.</summary>
         public static void RegisterScene(string name, Action build) => registered.Add((name, build));
 
-        /// <summary>The scenes now loaded (DontDestroyOnLoad not included), the active one marked by SceneManager.GetActiveScene.</summary>
-        public static IEnumerable<Scene> LoadedScenes => loaded.Select(s => new Scene(s)).ToList();
-
         private static void ResetScenes()
         {
             registered.Clear(); pendingLoads.Clear(); loaded.Clear();

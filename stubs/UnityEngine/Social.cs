@@ -11,11 +11,8 @@ namespace UnityEngine
 
     public class LocalUser
     {
-        public bool authenticated { get; private set; }
-
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
             StandInPlayer.Later(() => callback(true));
         }
     }

@@ -49,8 +49,12 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>Told when a run ends (end of typed input, quit, or the next Reset).</summary>
+        internal static event Action RunEnded;
+
         public static void Reset()
         {
+            RunEnded?.Invoke();
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); later.Clear();
             ResetScenes();
@@ -71,7 +75,8 @@ namespace UnityEngine
             frameCount++;
             Input.BeginFrame();
             RunStarts();
-            foreach (MonoBehaviour mb in behaviours.ToList())
+            // A script switched on during this pass gets its first Update on the next frame.
+            foreach (MonoBehaviour mb in behaviours.Where(b => b.isActiveAndEnabled).ToList())
                 if (mb.started && !mb.markedForDestroy && mb.isActiveAndEnabled) Call(mb, "Update");
             foreach (Invocation i in invokes.ToList())
             {
@@ -301,21 +306,6 @@ namespace UnityEngine
                     foreach (Component c in g.components.Where(c => type.IsInstanceOfType(c) && !c.markedForDestroy).ToList())
                         yield return c;
                 }
-        }
-
-        internal static GameObject FindGameObject(string path)
-        {
-            string[] parts = path.Trim('/').Split('/');
-            foreach (GameObject root in RootObjects)
-                foreach (GameObject g in root.Subtree(false))
-                {
-                    if (g._name != parts[parts.Length - 1] || g.markedForDestroy) continue;
-                    Transform t = g.transform;
-                    bool ok = true;
-                    for (int i = parts.Length - 2; i >= 0 && ok; i--) { t = t.parentT; ok = t != null && t.gameObject._name == parts[i]; }
-                    if (ok && (!path.StartsWith("/") || t.parentT == null)) return g;
-                }
-            return null;
         }
 
         // ---- scene-style field filling ----

@@ -34,8 +34,9 @@ namespace UnityEngine
                     Console.WriteLine("error: " + e.Message);
                 }
                 RunSeconds(0.5f);
-                if (QuitRequested) return;
+                if (QuitRequested) break;
             }
+            RunEnded?.Invoke();
         }
 
         private static void Command(string line)
