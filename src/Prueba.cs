@@ -94,14 +94,13 @@ public class Prueba : MonoBehaviour
                     yield return StartCoroutine(manager.CrearLuchador(Naturaleza.Amarillo, this));
                     break;
             }
-            // The new fighter is taken to be the last id in the list the manager returns.
+            // The new fighter is the id that was not in the list before; the manager has sorted its
+            // list, so posicion is moved to where that id now stands and browsing continues from it.
             List<int> idsActuales = manager.GetLuchadoresID();
-            luchador = manager.GetLuchadorID(idsActuales[idsActuales.Count - 1]);
+            posicion = idsActuales.FindIndex(id => !luchadoresID.Contains(id));
+            luchadoresID = idsActuales;
+            luchador = manager.GetLuchadorID(luchadoresID[posicion]);
             MostrarEstadisticas(luchador);
-            // The list is fetched again and posicion is moved to the new last index, so browsing
-            // continues from the fighter just created.
-            luchadoresID = manager.GetLuchadoresID();
-            posicion = luchadoresID.Count - 1;
 
         }
         else
@@ -130,11 +129,9 @@ public class Prueba : MonoBehaviour
             {
                 posicion--;
             }
-            // This reads luchadoresID before it is refreshed two lines below, and the value read
-            // here is then not used; the display is given the fighter just removed.
-            Luchador luchder = manager.GetLuchadorID(luchadoresID[posicion]);
-            MostrarEstadisticas(luchador);
             luchadoresID = manager.GetLuchadoresID();
+            Luchador luchder = manager.GetLuchadorID(luchadoresID[posicion]);
+            MostrarEstadisticas(luchder);
         }
         else
         {

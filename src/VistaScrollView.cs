@@ -363,9 +363,10 @@ public class VistaScrollView : MonoBehaviour
                     if(mostrarSoloBotonQuitar)
                     {
                         elementoActual++;
-                        // This flag is used up on the first slot. It is set again only when
+                        // Both flags are used up on the first slot. They are set again only when
                         // MostrarObjetosDisponiblesParaLuchador runs.
                         mostrarSoloBotonQuitar = false;
+                        mostrarBotonQuitar = false;
                     }
                     else if(mostrarBotonQuitar)
                     {

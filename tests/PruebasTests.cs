@@ -22,23 +22,26 @@ public class PruebasTests
     {
         Escena.NuevoJugador(carpeta, "Ana");
         Abrir("Prueba");
-        string salida = Escena.Jugar("Prueba.CrearLuchador", "Prueba.Anterior", "Prueba.Siguiente", "show Prueba/luchadoresActuales");
-        Assert.Contains("Luchadores actuales del usuario: 4", salida);
+        // The bench shows the fighter just created (the newest id), wherever the sorted list puts it, with the new count.
+        string salida = Escena.Jugar("Prueba.CrearLuchador", "show Prueba");
         LuchadoresManager manager = LuchadoresManager.GetInstancia();
-        Luchador mostrado = manager.GetLuchadorID(manager.GetLuchadoresID().Last());
-        int fuerza = mostrado.GetValorActualFuerza();
+        Luchador creado = manager.GetLuchadorID(manager.GetLuchadoresID().Max());
+        int fuerza = creado.GetValorActualFuerza();
+        Assert.Contains("Luchadores actuales del usuario: 4", salida);
+        Assert.Contains("Nombre: " + creado.GetNombre() + "\n", salida);
         salida = Escena.Jugar("write Prueba/puntosFuerza 1", "Prueba.AñadirPuntosEstadisticas 0", "show Prueba/infoPersonaje");
         Assert.Contains("Fuerza:\n   Valor actual: " + (fuerza + 1), salida);
 
         Abrir("Prueba");
         manager = LuchadoresManager.GetInstancia();
-        Assert.Equal(4, manager.GetLuchadoresID().Count);
-        Assert.Equal(fuerza + 1, manager.GetLuchadorID(mostrado.GetId()).GetValorActualFuerza());
-        int eliminado = manager.GetLuchadoresID()[0];
-        Escena.Jugar("Prueba.EliminarLuchador");
+        Assert.Equal(fuerza + 1, manager.GetLuchadorID(creado.GetId()).GetValorActualFuerza());
+        // Browsing to it again and deleting it shows the new count.
+        salida = Escena.Jugar(Enumerable.Repeat("Prueba.Siguiente", manager.GetLuchadoresID().IndexOf(creado.GetId()))
+            .Concat(new[] { "Prueba.EliminarLuchador", "show Prueba/luchadoresActuales" }).ToArray());
+        Assert.Contains("Luchadores actuales del usuario: 3", salida);
 
         Abrir("Prueba");
-        Assert.DoesNotContain(eliminado, LuchadoresManager.GetInstancia().GetLuchadoresID());
+        Assert.DoesNotContain(creado.GetId(), LuchadoresManager.GetInstancia().GetLuchadoresID());
         Assert.Equal(3, LuchadoresManager.GetInstancia().GetLuchadoresID().Count);
     }
 

@@ -209,4 +209,22 @@ public class TiendaTests
         Assert.Equal(new[] { 0, 1, 2 }, Luchadores().GetLuchadoresID().OrderBy(id => id));
         Assert.Equal(dinero + precio, Dinero());
     }
+
+    [Fact]
+    public void TrasUnaListaDeObjetosSoloConQuitarLaDeMovimientosMuestraCadaUnoUnaVez()
+    {
+        Escena.NuevoJugador(carpeta, "Hugo");
+        int azul = Luchadores().GetLuchadoresID().First(id => Luchadores().GetLuchadorID(id).GetNaturaleza() == Naturaleza.Azul);
+        Movimiento[] movimientos = Luchadores().GetMovimientosAzul().Where(m => m.GetNivel() > 1).Take(2).ToArray();
+        foreach (Movimiento movimiento in movimientos)
+            StandInPlayer.RunCoroutine(Luchadores().AddMovimientoInventario(movimiento, StandInPlayer.Host));
+        // Its only item goes on, so its item list shows just the remove button.
+        StandInPlayer.RunCoroutine(Luchadores().AñadirObjetoNuevoDisponible(Luchadores().GetObjeto(0), StandInPlayer.Host));
+        string salida = Escena.Jugar("VistaHUDPrincipal.AbrirListaTodosLuchadores", "wait 1", "tap " + Fila(azul),
+            "VistaInfoPersonaje.AbrirListaObjetosDisponibles", "wait 1", "tap VistaScrollView/Content/FilaObjeto(Clone)/Objeto0/InfoObjeto",
+            "wait 1", "VistaInfoPersonaje.AbrirListaObjetosDisponibles", "wait 1", "show VistaScrollView/Content",
+            "tap VistaScrollView/CerrarVentana", "wait 1", "VistaInfoPersonaje.AbrirListaMovimientosDisponibles 0", "wait 1", "show VistaScrollView/Content");
+        Assert.Contains("Remove item", salida);
+        Assert.All(movimientos, m => Assert.Single(Regex.Matches(salida, "\"" + m.GetNombre() + "\"")));
+    }
 }
