@@ -34,24 +34,35 @@ public class InicioTests
     public void JugadorQueVuelveCargaLosMismosDatos()
     {
         Escena.NuevoJugador(carpeta, "Bea");
-        // A build started, and ten minutes played after the last server request.
-        Escena.Jugar("Sala4.SalaPulsada", "tap VistaCrearSala/CrearSala", "tap VistaCrearSala/PopUpAvisoPagar/Aceptar", "wait 600");
-        int[] equipo = (int[])JugadorManager.GetInstancia().GetEquipoTrono().Clone();
+        // A build started, points and an avatar saved, and ten minutes played after the last server request.
+        Escena.Jugar("Sala4.SalaPulsada", "tap VistaCrearSala/CrearSala", "tap VistaCrearSala/PopUpAvisoPagar/Aceptar", "wait 1");
+        JugadorManager jugador = JugadorManager.GetInstancia();
+        Assert.True(StandInPlayer.RunCoroutine(jugador.AgregarAvatar(9, StandInPlayer.Host)));
+        Assert.True(StandInPlayer.RunCoroutine(jugador.SetPuntos(42, StandInPlayer.Host)));
+        Escena.Jugar("wait 600");
+        int[] equipo = (int[])jugador.GetEquipoTrono().Clone();
         int dinero = MonedaManager.GetInstancia().GetCantidadActualDinero();
+        int construccion = RefugioManager.GetInstancia().GetRecompensasSala(4)[0];
 
         Escena.Abrir(carpeta, "SplashScreen");
         string salida = Escena.Jugar("wait 3", "Sala4.SalaPulsada", "show VistaTiempoConstruirMejorarSala/HUDTiempoCrearMejorarSala/Tiempo");
+        jugador = JugadorManager.GetInstancia();
         Assert.Contains("[scene] Refugio loaded", salida);
         Assert.Contains("Tiempo: \"49m", salida);
-        Assert.Equal("Bea", JugadorManager.GetInstancia().GetNombre());
-        Assert.Equal(equipo, JugadorManager.GetInstancia().GetEquipoTrono());
+        Assert.Equal("Bea", jugador.GetNombre());
+        Assert.Equal(equipo, jugador.GetEquipoTrono());
+        Assert.Contains(9, jugador.GetListaAvatares());
+        Assert.Equal(42, jugador.GetPuntos());
         Assert.Equal(dinero, MonedaManager.GetInstancia().GetCantidadActualDinero());
         Assert.Equal(3, LuchadoresManager.GetInstancia().GetLuchadoresID().Count);
 
-        // A day played at the end of a run is a day gone by for the next one.
+        // A day played at the end of a run is a day gone by for the next one; the build that ended
+        // in it does not come back, nor does its saved timer.
         Escena.Jugar("wait 86400");
         Escena.Abrir(carpeta, "SplashScreen");
         Assert.Contains("consecutiveDay: \"2 consecutive days\"", Escena.Jugar("wait 3", "show RecompensaDiaria"));
+        Assert.Empty(RefugioManager.GetInstancia().GetRecompensasSala(4));
+        Assert.Null(GameSparksManager.GetInstancia().GetDatosJugador("tiempos")?.GetGSData("tiemposConstruccion")?.GetGSData(construccion.ToString()));
     }
 
     [Fact]

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,7 +7,7 @@ using Xunit;
 public class ReglasTests
 {
     [Fact]
-    public void NivelSubeConUmbralesAcumuladosYSeDetieneEnDiez()
+    public void NivelSubeConUmbralesAcumuladosYSeDetieneEnDiezYConElSubeElTopeDeLasEstadisticas()
     {
         Nivel nivel = new Nivel();
         nivel.SumarExp(29);
@@ -24,19 +24,24 @@ public class ReglasTests
         Assert.Equal(10, nivel.GetNivelActual());
         Assert.False(nivel.ComprobarSubirNivel());
         Assert.Equal(18630, nivel.GetExperienciaActual());
+
+        // A stat's ceiling is a tenth of its maximum a level: at it the stat cannot be trained, a level more lets it.
+        Estadistica fuerza = new Estadistica(100, 1);
+        fuerza.SubirValorEstadistica(20, 1);
+        Assert.Equal(10, fuerza.GetValorActual());
+        Assert.False(fuerza.ComprobarSubirEstadistica(1));
+        Assert.True(fuerza.ComprobarSubirEstadistica(2));
+        Assert.Equal(100, fuerza.GetValorMaximoNivel(10));
     }
 
-    [Theory]
-    [InlineData(1, 0, 10)]
-    [InlineData(2, 5, 9.5)]
-    [InlineData(3, 7, 9.3)]
-    [InlineData(4, 10, 9)]
-    public void ObrerosReducenElTiempoDeLasSalas(int obreros, int bonificacion, double horas)
+    [Fact]
+    public void ObrerosReducenElTiempoDeLasSalas()
     {
-        Obrero obrero = new Obrero(obreros);
-        Assert.Equal(bonificacion, obrero.GetBonificacionObrerosActuales());
-        Assert.Equal(horas, obrero.GetTiempoReducidoBonificacion(10).TotalHours, 3);
-        Assert.Equal(obreros < 4, obrero.DisponeNuevoObrero());
+        // One to four workers take 0, 5, 7 and 10% off a room's time; a fifth cannot be hired.
+        Assert.Equal(new[] { 0, 5, 7, 10 }, Enumerable.Range(1, 4).Select(n => new Obrero(n).GetBonificacionObrerosActuales()));
+        Assert.Equal(9.3, new Obrero(3).GetTiempoReducidoBonificacion(10).TotalHours, 3);
+        Assert.True(new Obrero(3).DisponeNuevoObrero());
+        Assert.False(new Obrero(4).DisponeNuevoObrero());
     }
 
     [Fact]

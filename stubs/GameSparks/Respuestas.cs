@@ -20,7 +20,6 @@ namespace GameSparks.Api.Responses
 
     public class AuthenticationResponse : GSTypedResponse
     {
-        public string UserId { get; internal set; }
         /// <summary>True when this request created the account.</summary>
         public bool NewPlayer { get; internal set; }
     }

@@ -109,7 +109,7 @@ namespace GameSparks.Core
                 raiz["jugadores"][id] = jugador;
                 Guardar(raiz);
             }
-            return new AuthenticationResponse { UserId = (string)jugador["id"], NewPlayer = nuevo };
+            return new AuthenticationResponse { NewPlayer = nuevo };
         }
 
 
