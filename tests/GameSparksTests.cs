@@ -8,15 +8,6 @@ public class GameSparksTests
 {
     private readonly string carpeta = Path.Combine(Path.GetTempPath(), "gs-" + Guid.NewGuid());
 
-    private static TiempoManager Tiempo => TiempoManager.GetInstancia();
-
-    /// <summary>The player starts the app again, signs in and reaches Refugio.</summary>
-    private void Volver()
-    {
-        Escena.Abrir(carpeta, "SplashScreen");
-        Assert.Contains("[scene] Refugio loaded", Escena.Jugar("wait 3"));
-    }
-
     [Fact]
     public void UnaCajaSoloCuentaMientrasSeAbreYTerminadaSigueAsiAlCargar()
     {
@@ -29,11 +20,12 @@ public class GameSparksTests
         Assert.Matches("TiempoRestante: \"Open now: 1h 59m \\d+s\"", salida);
 
         // Finished for teeth, its end time still ahead, it stays finished for the returning player.
-        Volver();
-        salida = Escena.Jugar("VistaCajas.AbrirHUDCajas", "show VistaCajas/HUDCajas/Caja0");
+        Escena.Abrir(carpeta, "SplashScreen");
+        salida = Escena.Jugar("wait 3", "VistaCajas.AbrirHUDCajas", "show VistaCajas/HUDCajas/Caja0");
+        Assert.Contains("[scene] Refugio loaded", salida);
         Assert.Contains("CajaAbierta: button", salida);
         Assert.DoesNotContain("AbriendoCaja", salida);
-        Assert.Equal(TimeSpan.Zero, Tiempo.GetTiempoRestanteRecompensa(JugadorManager.GetInstancia().GetCajasActuales()[0]));
+        Assert.Equal(TimeSpan.Zero, TiempoManager.GetInstancia().GetTiempoRestanteRecompensa(JugadorManager.GetInstancia().GetCajasActuales()[0]));
     }
 
     [Fact]

@@ -112,7 +112,6 @@ namespace GameSparks.Core
             return new AuthenticationResponse { NewPlayer = nuevo };
         }
 
-
         /// <summary>Runs the script of an event key for the signed-in player; null means an error response.</summary>
         internal static GSData Evento(string clave, Dictionary<string, object> atributos)
         {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's built-in components the scripts touch: Animator (state and a
-// normalizedTime that grows by 1 a second), AudioSource/AudioListener (silent), Camera, SpriteRenderer, Canvas and BoxCollider. Nothing is drawn or heard.
+// normalizedTime that grows by 1 a second), AudioSource/AudioListener (silent), Camera,
+// SpriteRenderer, Canvas and BoxCollider. Nothing is drawn or heard.
 using System.Linq;
 
 namespace UnityEngine

@@ -82,7 +82,7 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
                 if (elapsed < i.at - 1e-6) continue;
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                i.at += i.repeat;
                 Call(i.owner, i.method);
             }
             foreach (Coroutine c in coroutines.ToList())
