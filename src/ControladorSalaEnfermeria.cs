@@ -140,7 +140,7 @@ public class ControladorSalaEnfermeria
 
     /// <summary>
     /// Minutes are left out when zero, so 0m 45s shows as "45s" and 3m 5s as "3m 5s"; whole hours
-    /// are not shown.
+    /// count as minutes, so 1h 5m shows as "65m".
     /// </summary>
     public string GetTiempoRestanteRecompensa(int sala, int idRecompensa)
     {
@@ -164,8 +164,8 @@ public class ControladorSalaEnfermeria
     {
         List<int> recompensas = modeloRefugio.GetRecompensasSala(sala);
 
-        // Minutes is only the minutes part of the TimeSpan (0–59), not the total.
-        return modeloTiempo.GetTiempoRestanteRecompensa(recompensas[idRecompensa]).Minutes;
+        // All the minutes left, whole hours included.
+        return (int)modeloTiempo.GetTiempoRestanteRecompensa(recompensas[idRecompensa]).TotalMinutes;
     }
 
     private int GetSegundosRestantesRecompensa(int sala, int idRecompensa)

@@ -167,7 +167,7 @@ public class ControladorSalaEntrenamientoOcio
     }
 
     /// <summary>
-    /// Zero minutes are left out, so the text is "45s" rather than "0m 45s"; hours are not shown.
+    /// Zero minutes are left out, so the text is "45s" rather than "0m 45s"; hours count as minutes.
     /// </summary>
     public string GetTiempoRestanteRecompensa(int sala, int idRecompensa)
     {
@@ -189,7 +189,7 @@ public class ControladorSalaEntrenamientoOcio
     {
         List<int> recompensas = modeloRefugio.GetRecompensasSala(sala);
 
-        return modeloTiempo.GetTiempoRestanteRecompensa(recompensas[idRecompensa]).Minutes;
+        return (int)modeloTiempo.GetTiempoRestanteRecompensa(recompensas[idRecompensa]).TotalMinutes;
     }
 
     private int GetSegundosRestantesRecompensa(int sala, int idRecompensa)

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
@@ -35,11 +36,12 @@ public class RecompensaDiaria : MonoBehaviour
 
 	void Start()
 	{
-		// "nada" marks a first run with no stored claim time.
+		// "nada" marks a first run with no stored claim time. The time is kept in the invariant
+		// culture, so a change of the device's language or region reads it the same.
 		if (PlayerPrefs.GetString("tiempoUltimo", "nada") != "nada")
 		{
 			tiempoNull = false;
-			tiempoUltimo = System.DateTime.Parse(PlayerPrefs.GetString("tiempoUltimo"));
+			tiempoUltimo = System.DateTime.Parse(PlayerPrefs.GetString("tiempoUltimo"), CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -121,7 +123,7 @@ public class RecompensaDiaria : MonoBehaviour
 				}
 				// The claim time is stored only after rewards are granted, so an interrupted run
 				// can grant again on the next start.
-				PlayerPrefs.SetString("tiempoUltimo", tiempoHoy.ToString());
+				PlayerPrefs.SetString("tiempoUltimo", tiempoHoy.ToString(CultureInfo.InvariantCulture));
 			}
 			else if (diferencia.Days > 1)
 			{
@@ -141,7 +143,7 @@ public class RecompensaDiaria : MonoBehaviour
 				}
 				MostrarRecompensa(1);
 				PlayerPrefs.SetInt("dia", 2);
-				PlayerPrefs.SetString("tiempoUltimo", tiempoHoy.ToString());
+				PlayerPrefs.SetString("tiempoUltimo", tiempoHoy.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 		else
@@ -162,7 +164,7 @@ public class RecompensaDiaria : MonoBehaviour
 			}
 			MostrarRecompensa(1);
 			PlayerPrefs.SetInt("dia", 2);
-			PlayerPrefs.SetString("tiempoUltimo", tiempoHoy.ToString());
+			PlayerPrefs.SetString("tiempoUltimo", tiempoHoy.ToString(CultureInfo.InvariantCulture));
 		}
 	}
 

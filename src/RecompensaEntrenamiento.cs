@@ -238,9 +238,10 @@ public class RecompensaEntrenamiento : Recompensa
         {
             tiempoRestante = tiempoRestante.Subtract(TimeSpan.FromSeconds(1));
         }
-        if (tiempoRestante.TotalSeconds <= 0 && this.puedeSubirEstadistica)
+        if (tiempoRestante.TotalSeconds <= 0 && this.puedeSubirEstadistica && this.numeroEjecuciones == 0)
         {
-            // Each run from the countdown adds one execution before the coroutine starts.
+            // Each run from the countdown adds one execution before the coroutine starts; until
+            // the coroutine applies it, later ticks start no other run.
             this.numeroEjecuciones++;
             mono.StartCoroutine(EjecutarRecompensa());
 
@@ -250,22 +251,21 @@ public class RecompensaEntrenamiento : Recompensa
 
     private int NumeroDeEjecucionesRecompensa(double minutos)
     {
-        // This uses TimeSpan.Minutes, the minutes part only (0 to 59), not TotalMinutes. A period
-        // of 0 minutes divides by zero and gives infinity or NaN before the cast.
-        return (int)Math.Floor(minutos / tiempoRecompensa.Minutes);
+        // The whole period in minutes, so a period of an hour or more counts right.
+        return (int)Math.Floor(minutos / tiempoRecompensa.TotalMinutes);
     }
 
     private int MinutosRestantesRecompensa(double minutos, int ejecuciones)
     {
         // Whole minutes left over after the complete periods. Example: 65 - 2 * 30 = 5.
-        double division = minutos - (ejecuciones * this.tiempoRecompensa.Minutes);
+        double division = minutos - (ejecuciones * this.tiempoRecompensa.TotalMinutes);
         return (int)Math.Truncate(division);
     }
 
     private int MinutosNuevoRecompensa(int minutosRestantes)
     {
         // Minutes still to wait in the current period. Example: 30 - 5 = 25.
-        return this.tiempoRecompensa.Minutes - minutosRestantes;
+        return (int)this.tiempoRecompensa.TotalMinutes - minutosRestantes;
     }
 
     public override Dictionary<String, int> GetDatosRecompensa()

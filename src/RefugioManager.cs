@@ -230,27 +230,26 @@ public class RefugioManager : IRefugioSujeto
 		DateTime tiempoObjetivo = tiempoActual.Add(tiempo);
 
 		// Creamos la recompensa del tiempo
-		Recompensa recompensa = new RecompensaConstruccion(idRecompensa, posicion, tiempoObjetivo.Ticks, tiempo);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaConstruccion(id, posicion, tiempoObjetivo.Ticks, tiempo);
 
         // Le metemos esa recompensa a la sala para poder listarlo cuando volvamos a entrar en el refugio
-        salas[posicion].AñadirRecompensa(idRecompensa);
+        salas[posicion].AñadirRecompensa(id);
 
 		// Añadimos la recompensa a la lista de tiempos
 		modeloTiempo.AñadirTiempo(recompensa);
 
 		// Mandamos la nueva sala a gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, idRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, id, mono));
 
 		// Serializamos la recompensa
 		var jsonRecompensa = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 		// Añadimos la recompensa a las listas de tiempo en gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarConstruccionTiempo(idRecompensa, jsonRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarConstruccionTiempo(id, jsonRecompensa, mono));
 
 		// Añadimos la notificación
-		yield return mono.StartCoroutine(modeloGameSparks.CrearNotificacion("NOTIFICACION_CONSTRUCCION", idRecompensa, tiempo.TotalSeconds, mono));
-        // Contador de recompensas
-        idRecompensa++;
+		yield return mono.StartCoroutine(modeloGameSparks.CrearNotificacion("NOTIFICACION_CONSTRUCCION", id, tiempo.TotalSeconds, mono));
 
 		// Guardamos de nuevo el id
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
@@ -455,16 +454,17 @@ public class RefugioManager : IRefugioSujeto
 		DateTime tiempoObjetivo = tiempoActual.Add(tiempo);
 
 		// Creamos la recompensa del tiempo
-		Recompensa recompensa = new RecompensaMejoraSala(idRecompensa, posicion, tiempoObjetivo.Ticks, tiempo);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaMejoraSala(id, posicion, tiempoObjetivo.Ticks, tiempo);
 
 		// Le metemos esa recompensa a la sala para poder listarlo cuando volvamos a entrar en el refugio
-		salas[posicion].AñadirRecompensa(idRecompensa);
+		salas[posicion].AñadirRecompensa(id);
 
 		// Añadimos la recompensa a la lista de tiempos
 		modeloTiempo.AñadirTiempo(recompensa);
 
 		// Mandamos la nueva sala a gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, idRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, id, mono));
 
 		// lo pones que está siendo mejorado
 		salas[posicion].SetEstaSiendoMejorada(1);
@@ -474,12 +474,10 @@ public class RefugioManager : IRefugioSujeto
 		var json = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 		// Añadimos la recompensa a las listas de tiempo en gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarMejoraTiempo(idRecompensa, json, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarMejoraTiempo(id, json, mono));
 
 		// Añadimos la notificación
-		yield return mono.StartCoroutine(modeloGameSparks.CrearNotificacion("NOTIFICACION_CONSTRUCCION", idRecompensa, tiempo.TotalSeconds, mono));
-		// Contador de recompensas
-		idRecompensa++;
+		yield return mono.StartCoroutine(modeloGameSparks.CrearNotificacion("NOTIFICACION_CONSTRUCCION", id, tiempo.TotalSeconds, mono));
 
 		// Guardamos de nuevo el id
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
@@ -612,23 +610,22 @@ public class RefugioManager : IRefugioSujeto
 		DateTime tiempoObjetivo = tiempoActual.Add(tiempo);
 
 		// Creamos la recompensa del tiempo
-		Recompensa recompensa = new RecompensaEntrenamiento(idRecompensa, idLuchador, GetTipoSala(posicion), tiempoObjetivo.Ticks, tiempo);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaEntrenamiento(id, idLuchador, GetTipoSala(posicion), tiempoObjetivo.Ticks, tiempo);
 
 		// Añadimos la recompensa a la lista de tiempos
-		salas[posicion].AñadirRecompensa(idRecompensa);
+		salas[posicion].AñadirRecompensa(id);
 		modeloTiempo.AñadirTiempo(recompensa);
 
 		// Mandamos la nueva sala a gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, idRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, id, mono));
 		// Serializamos la recompensa
 		var json = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 		// Añadimos la recompensa a las listas de tiempo en gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarEntrenamientoTiempo(idRecompensa, json, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarEntrenamientoTiempo(id, json, mono));
 
 		
-        // Contador de recompensas
-        idRecompensa++;
 
 		// Guardamos de nuevo el id
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
@@ -676,22 +673,21 @@ public class RefugioManager : IRefugioSujeto
 		DateTime tiempoObjetivo = tiempoActual.Add(tiempo);
 
 		// Creamos la recompensa del tiempo
-		Recompensa recompensa = new RecompensaFusion(idRecompensa, idLuchadorBase, idLuchadorSoporte, tiempoObjetivo.Ticks, tiempo, 0);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaFusion(id, idLuchadorBase, idLuchadorSoporte, tiempoObjetivo.Ticks, tiempo, 0);
 
 		// Añadimos la recompensa a la lista de tiempos
-		salas[posicion].AñadirRecompensa(idRecompensa);
+		salas[posicion].AñadirRecompensa(id);
 		modeloTiempo.AñadirTiempo(recompensa);
 
 		// Mandamos la nueva sala a gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, idRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, id, mono));
 		// Serializamos la recompensa
 		var json = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 		// Añadimos la recompensa a las listas de tiempo en gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarFusionTiempo(idRecompensa, json, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarFusionTiempo(id, json, mono));
 
-		// Contador de recompensas
-		idRecompensa++;
 
 		// Guardamos de nuevo el id
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
@@ -777,22 +773,21 @@ public class RefugioManager : IRefugioSujeto
 		DateTime tiempoObjetivo = tiempoActual.Add(tiempo);
 
 		// Creamos la recompensa del tiempo
-		Recompensa recompensa = new RecompensaEnfermeria(idRecompensa, idLuchador, tiempoObjetivo.Ticks, tiempo);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaEnfermeria(id, idLuchador, tiempoObjetivo.Ticks, tiempo);
 
 		// Añadimos la recompensa a la lista de tiempos
-		salas[posicion].AñadirRecompensa(idRecompensa);
+		salas[posicion].AñadirRecompensa(id);
 		modeloTiempo.AñadirTiempo(recompensa);
 
 		// Mandamos la nueva sala a gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, idRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, id, mono));
 		// Serializamos la recompensa
 		var jsonRecompensa = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 		// Añadimos la recompensa a las listas de tiempo en gamesparks
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarEnfermeriaTiempo(idRecompensa, jsonRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarEnfermeriaTiempo(id, jsonRecompensa, mono));
 
-		// Contador de recompensas
-		idRecompensa++;
 
 		// Guardamos de nuevo el id
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
@@ -1022,16 +1017,16 @@ public class RefugioManager : IRefugioSujeto
 
 		// Box and video rewards are not tied to any room. The box id is stored with the player
 		// through AñadirCaja.
-		Recompensa recompensa = new RecompensaCaja(idRecompensa, calidadCaja, tiempoObjetivo.Ticks, tiempo,0,0);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaCaja(id, calidadCaja, tiempoObjetivo.Ticks, tiempo,0,0);
 		modeloTiempo.AñadirTiempo(recompensa);
 		var jsonRecompensa = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarCajaTiempo(idRecompensa, jsonRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarCajaTiempo(id, jsonRecompensa, mono));
 
-		yield return mono.StartCoroutine(JugadorManager.GetInstancia().AñadirCaja(indice, idRecompensa, mono));
+		yield return mono.StartCoroutine(JugadorManager.GetInstancia().AñadirCaja(indice, id, mono));
 
-		idRecompensa++;
 
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
 	}
@@ -1050,18 +1045,18 @@ public class RefugioManager : IRefugioSujeto
 
 		DateTime tiempoObjetivo = tiempoActual.Add(tiempo);
 
-		Recompensa recompensa = new RecompensaVideo(idRecompensa, tiempoObjetivo.Ticks, tiempo);
+		int id = idRecompensa++;
+		Recompensa recompensa = new RecompensaVideo(id, tiempoObjetivo.Ticks, tiempo);
 		modeloTiempo.AñadirTiempo(recompensa);
 		var jsonRecompensa = JsonConvert.SerializeObject(recompensa, SettignsConvertirJson());
 
 
 		// Le actualizamos los datos y le añadimos la recompensa
-		yield return mono.StartCoroutine(modeloGameSparks.AgregarVideoTiempo(idRecompensa, jsonRecompensa, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.AgregarVideoTiempo(id, jsonRecompensa, mono));
 
 		// Añadimos la notificación
-		yield return mono.StartCoroutine(modeloGameSparks.CrearNotificacion("NOTIFICACION_VIDEO", idRecompensa, tiempo.TotalSeconds, mono));
+		yield return mono.StartCoroutine(modeloGameSparks.CrearNotificacion("NOTIFICACION_VIDEO", id, tiempo.TotalSeconds, mono));
 
-		idRecompensa++;
 
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarIdRecompensaConstrucciones(idRecompensa, mono));
 	}

@@ -179,6 +179,7 @@ public class TiempoManager : MonoBehaviour, ITiempoSujeto
 
         tiempos.Remove(recompensaTiempo);
         tiemposTemporizador.Remove(recompensaTemporizador);
+        tiemposAAñadir.RemoveAll(x => x.GetId() == id);
     }
 
 

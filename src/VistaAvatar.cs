@@ -24,6 +24,7 @@ public class VistaAvatar : MonoBehaviour
     private ControladorAvatar controlador;
     private Vector3 posicionOriginalScroll;
     private bool eliminarElementosLista;
+    private Coroutine corrutinaScroll;
 
     // Use this for initialization
     void Start()
@@ -64,7 +65,12 @@ public class VistaAvatar : MonoBehaviour
             // Rows needed, rounded up: 7 avatars with 3 per row gives 3 rows, the last one partly
             // empty.
             int cantidadPrefabs = (int)System.Math.Ceiling((capacidadlista / NumeroElementosPorPrefab));
-            StartCoroutine(ScrollView(capacidadlista, cantidadPrefabs));
+            // A list still being built by an earlier call stops, so its rows do not join the new list.
+            if (corrutinaScroll != null)
+            {
+                StopCoroutine(corrutinaScroll);
+            }
+            corrutinaScroll = StartCoroutine(ScrollView(capacidadlista, cantidadPrefabs));
         }
     }
 
@@ -89,7 +95,7 @@ public class VistaAvatar : MonoBehaviour
         float incrementoValor = (PrefabAvatar.GetComponent<RectTransform>().sizeDelta.y / 2 + ValorInicialScroll) * -1;
         // Content height is rows times (row height + spacing), so the list scrolls exactly over
         // all rows.
-        Content.sizeDelta = new Vector2(Content.sizeDelta.x, PrefabAvatar.GetComponent<RectTransform>().sizeDelta.y + EspacioEntrePrefabs) * cantidadPrefabs;
+        Content.sizeDelta = new Vector2(Content.sizeDelta.x, (PrefabAvatar.GetComponent<RectTransform>().sizeDelta.y + EspacioEntrePrefabs) * cantidadPrefabs);
 
         int elementoActual = 0;
         for (int i = 0; i < cantidadPrefabs; i++)

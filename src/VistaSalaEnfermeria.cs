@@ -29,6 +29,7 @@ public class VistaSalaEnfermeria : MonoBehaviour, ITiempoObservador, ILuchadores
     /// Set by EliminarObjetosScroll to stop a ScrollView coroutine still building rows.
     /// </summary>
     private bool eliminarElementosLista;
+    private Coroutine corrutinaScroll;
 
     //Guarda el luchador que se está actualizando cuando se acaba un tiempo
     private int idRecompensaActualizar;
@@ -89,7 +90,11 @@ public class VistaSalaEnfermeria : MonoBehaviour, ITiempoObservador, ILuchadores
         if (capacidadlista > 0) {
             // The float divisor keeps the division from truncating before Ceiling.
             int cantidadPrefabs = (int)Math.Ceiling(capacidadlista / NumeroElementosPorPrefab);
-            StartCoroutine(this.ScrollView(capacidadlista, cantidadPrefabs));
+            // A list still being built by an earlier call stops, so its rows do not join the new list.
+            if (corrutinaScroll != null) {
+                StopCoroutine(corrutinaScroll);
+            }
+            corrutinaScroll = StartCoroutine(this.ScrollView(capacidadlista, cantidadPrefabs));
         }
     }
 
@@ -114,7 +119,7 @@ public class VistaSalaEnfermeria : MonoBehaviour, ITiempoObservador, ILuchadores
 
         // Content height is cantidadPrefabs times (prefab height + spacing), so the scroll range
         // matches the rows.
-        Content.sizeDelta = new Vector2(Content.sizeDelta.x, PrefabLuchadorEnfermeria.GetComponent<RectTransform>().sizeDelta.y + EspacioEntrePrefabs) * cantidadPrefabs;
+        Content.sizeDelta = new Vector2(Content.sizeDelta.x, (PrefabLuchadorEnfermeria.GetComponent<RectTransform>().sizeDelta.y + EspacioEntrePrefabs) * cantidadPrefabs);
 
         int elementoActual = 0;
 

@@ -410,7 +410,9 @@ public class VistaSalaFusion : MonoBehaviour, ITiempoObservador
 	private void TerminarFusionConDientes(int dientes)
 	{
 		PopUpAviso.SetActive(false);
-		// Teeth are taken in a coroutine, and TerminadoFusionConDientes then closes the merge.
+		// Teeth are taken in a coroutine, and TerminadoFusionConDientes then closes the merge; the
+		// flag keeps the timer observer from settling it meanwhile.
+		acabandoFusion = true;
 		StartCoroutine(controlador.EliminarDientesParaAcabarFusion(dientes));
 	}
 

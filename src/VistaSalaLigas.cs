@@ -50,6 +50,7 @@ public class VistaSalaLigas : MonoBehaviour
     private Vector3 posicionOriginalScroll;
 
     private bool eliminarElementosLista = false;
+    private Coroutine corrutinaScroll;
 
     public GameObject PopUpRecompensaLiga; //popup cobrar recompensa liga (dinero + caja)
     public GameObject PopUpInsuficientesUsuariosLiga;
@@ -269,7 +270,12 @@ public class VistaSalaLigas : MonoBehaviour
             // The division is done in float, so the remainder is not truncated away. A count of
             // zero or less starts no coroutine and adds no rows.
             int cantidadPrefabs = (int)Math.Ceiling(capacidadlista / this.NumeroElementosPorPrefab);
-            StartCoroutine(ScrollView(capacidadlista, cantidadPrefabs));
+            // A list still being built by an earlier call stops, so its rows do not join the new list.
+            if (corrutinaScroll != null)
+            {
+                StopCoroutine(corrutinaScroll);
+            }
+            corrutinaScroll = StartCoroutine(ScrollView(capacidadlista, cantidadPrefabs));
         }
     }
 
@@ -300,9 +306,8 @@ public class VistaSalaLigas : MonoBehaviour
         // later row sits a further (height + EspacioEntrePrefabs) lower.
         float incrementoValor = (this.PrefabLiga.GetComponent<RectTransform>().sizeDelta.y / 2 + this.ValorInicialScroll) * -1;
 
-        // The whole Vector2 is multiplied, so both the width and the height of Content are scaled
-        // by cantidadPrefabs.
-        Content.sizeDelta = new Vector2(Content.sizeDelta.x, this.PrefabLiga.GetComponent<RectTransform>().sizeDelta.y + this.EspacioEntrePrefabs) * cantidadPrefabs;
+        // Only the height of Content is scaled by cantidadPrefabs; its width stays.
+        Content.sizeDelta = new Vector2(Content.sizeDelta.x, (this.PrefabLiga.GetComponent<RectTransform>().sizeDelta.y + this.EspacioEntrePrefabs) * cantidadPrefabs);
         int elementoActual = 0;
         for (int i = 0; i < cantidadPrefabs; i++)
         {

@@ -67,6 +67,7 @@ public class VistaSalaTienda : MonoBehaviour, IAPObservador
     private int salaActual;
     private int dineroCompra;
     private bool eliminarElementosLista;
+    private Coroutine corrutinaScroll;
     private Vector3 posicionOriginalScroll;
 
     private int tipoMovimiento;
@@ -403,7 +404,12 @@ public class VistaSalaTienda : MonoBehaviour, IAPObservador
             // items and hides 2. A capacity of 0 or less builds nothing and leaves the content as
             // it was.
             int cantidadPrefabs = (int)System.Math.Ceiling(capacidadlista / NumeroElementosPorPrefab);
-            StartCoroutine(ScrollViewEquipamientoYMovimientos(capacidadlista, cantidadPrefabs));
+            // A list still being built by an earlier call stops, so its rows do not join the new list.
+            if (corrutinaScroll != null)
+            {
+                StopCoroutine(corrutinaScroll);
+            }
+            corrutinaScroll = StartCoroutine(ScrollViewEquipamientoYMovimientos(capacidadlista, cantidadPrefabs));
         }
     }
 
@@ -537,12 +543,12 @@ public class VistaSalaTienda : MonoBehaviour, IAPObservador
         switch (modo)
         {
             case 1:
-                // The whole vector, width and height, is multiplied by cantidadPrefabs. For the
-                // height, 3 prefabs of 200 with a gap of 10 give 630.
-                ContentEquipamiento.sizeDelta = new Vector2(ContentEquipamiento.sizeDelta.x, PrefabEquipamiento.GetComponent<RectTransform>().sizeDelta.y + (EspacioEntrePrefabs)) * cantidadPrefabs;
+                // Only the height is multiplied by cantidadPrefabs: 3 prefabs of 200 with a gap of
+                // 10 give 630. The width stays.
+                ContentEquipamiento.sizeDelta = new Vector2(ContentEquipamiento.sizeDelta.x, (PrefabEquipamiento.GetComponent<RectTransform>().sizeDelta.y + (EspacioEntrePrefabs)) * cantidadPrefabs);
                 break;
             case 2:
-                ContentMovimientos.sizeDelta = new Vector2(ContentMovimientos.sizeDelta.x, PrefabMovimiento.GetComponent<RectTransform>().sizeDelta.y + (EspacioEntrePrefabs)) * cantidadPrefabs;
+                ContentMovimientos.sizeDelta = new Vector2(ContentMovimientos.sizeDelta.x, (PrefabMovimiento.GetComponent<RectTransform>().sizeDelta.y + (EspacioEntrePrefabs)) * cantidadPrefabs);
                 break;
         }
     }

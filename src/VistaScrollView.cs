@@ -30,6 +30,7 @@ public class VistaScrollView : MonoBehaviour
     #region Modos de actualizacion
     private int actualizarModo;
     private bool eliminarElementosLista;
+    private Coroutine corrutinaScroll;
     private bool mostrarBotonQuitar;
     
     #region Modo de actualizacion 1
@@ -294,7 +295,12 @@ public class VistaScrollView : MonoBehaviour
             // NumeroElementosPorPrefab is a float so the division is not truncated. An empty or
             // negative list builds nothing.
             int cantidadPrefabs = (int)Math.Ceiling(capacidadlista / NumeroElementosPorPrefab);
-            StartCoroutine(ScrollView(capacidadlista, cantidadPrefabs));
+            // A list still being built by an earlier call stops, so its rows do not join the new list.
+            if (corrutinaScroll != null)
+            {
+                StopCoroutine(corrutinaScroll);
+            }
+            corrutinaScroll = StartCoroutine(ScrollView(capacidadlista, cantidadPrefabs));
         }
     }
 
@@ -448,15 +454,14 @@ public class VistaScrollView : MonoBehaviour
             case 5:
             case 6:
             case 7:
-                // The whole vector is multiplied by cantidadPrefabs, so the width is scaled as
-                // well as the height.
-                nuevoContentScrollSize = new Vector2(Content.sizeDelta.x, (PrefabInfoLuchador.GetComponent<RectTransform>().sizeDelta.y) + EspacioEntrePrefabs) * cantidadPrefabs;
+                // Only the height is multiplied by cantidadPrefabs; the width stays.
+                nuevoContentScrollSize = new Vector2(Content.sizeDelta.x, ((PrefabInfoLuchador.GetComponent<RectTransform>().sizeDelta.y) + EspacioEntrePrefabs) * cantidadPrefabs);
                 break;
             case 2:
-                nuevoContentScrollSize = (new Vector2(Content.sizeDelta.x, (PrefabInfoObjetos.GetComponent<RectTransform>().sizeDelta.y) + EspacioEntrePrefabs) * cantidadPrefabs);
+                nuevoContentScrollSize = (new Vector2(Content.sizeDelta.x, ((PrefabInfoObjetos.GetComponent<RectTransform>().sizeDelta.y) + EspacioEntrePrefabs) * cantidadPrefabs));
                 break;
             case 3:
-                nuevoContentScrollSize = (new Vector2(Content.sizeDelta.x, (PrefabInfoMovimientos.GetComponent<RectTransform>().sizeDelta.y) + EspacioEntrePrefabs) * cantidadPrefabs);
+                nuevoContentScrollSize = (new Vector2(Content.sizeDelta.x, ((PrefabInfoMovimientos.GetComponent<RectTransform>().sizeDelta.y) + EspacioEntrePrefabs) * cantidadPrefabs));
                 break;
         }
         return nuevoContentScrollSize;

@@ -131,11 +131,12 @@ public class VistaTiempoConstruirMejorarSala : MonoBehaviour, ITiempoObservador 
 
 			PopUpAvisoPagar.transform.Find("Mensaje2").GetComponent<Text>().text = controlador.GetNombreSala(sala) + "?";
 			PopUpAvisoPagar.transform.Find("Mensaje3").GetComponent<Text>().text = dientes.ToString("#,##0").Replace(',', '.');
-			// The lambda reads the field when it runs, not when it is added. A timer tick between
-			// opening and accepting can change the price that gets charged.
+			// The price shown is kept for the lambda, so a timer tick between opening and
+			// accepting does not change what gets charged.
+			int precio = dientes;
 			PopUpAvisoPagar.transform.Find("Aceptar").GetComponent<Button>().onClick.AddListener(() =>
 			{
-				TerminarConstruccionMejora(dientes);
+				TerminarConstruccionMejora(precio);
 			});
 		}
 		else

@@ -170,6 +170,7 @@ public class VistaTutorial : MonoBehaviour
                 GuiaTutorial.SetActive(true);
 
                 puedeIrSiguientePaso = false;
+                FlechaTutorial.SetActive(false);
 
                 FlechaApuntarDinero.SetActive(false);
 

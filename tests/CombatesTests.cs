@@ -137,9 +137,13 @@ public class CombatesTests
         Assert.Contains("[scene] PantallaVS loaded", salida);
 
         Volver(carpeta, "Ana");
+        RectTransform filas = UnityEngine.Object.FindObjectOfType<VistaSalaLigas>().Content;
+        filas.sizeDelta = new Vector2(300, 0);
         salida = Escena.Jugar("VistaSalaLigas.ConsultarLigaUsuario", "wait 1", "show VistaSalaLigas/Content");
         Assert.Contains("Nombre: \"Ana\"", salida);
         Assert.Contains("Nombre: \"Beto\"", salida);
+        // Two rows make the ranking taller, not wider.
+        Assert.Equal(300, filas.sizeDelta.x);
     }
 
     [Fact]

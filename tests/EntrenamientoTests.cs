@@ -154,5 +154,15 @@ public class EntrenamientoTests
         Assert.Equal(dientes - 1, MonedaManager.GetInstancia().GetCantidadActualDientes());
         Assert.Equal(Estado.Libre, modelo.GetLuchadorID(1).GetEstado());
         Assert.Empty(RefugioManager.GetInstancia().GetRecompensasSala(3));
+
+        // Three fighters take two rows: the list grows in height, not in width.
+        foreach (int id in new[] { 0, 1, 2 })
+        {
+            StandInPlayer.RunCoroutine(RefugioManager.GetInstancia().PonerLuchadorEnfermeria(3, id, StandInPlayer.Host));
+        }
+        RectTransform filas = UnityEngine.Object.FindObjectOfType<VistaSalaEnfermeria>().Content;
+        filas.sizeDelta = new Vector2(300, 0);
+        Escena.Jugar("Sala3.SalaPulsada", "wait 1");
+        Assert.Equal(300, filas.sizeDelta.x);
     }
 }

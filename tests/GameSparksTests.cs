@@ -26,6 +26,12 @@ public class GameSparksTests
         Assert.Contains("CajaAbierta: button", salida);
         Assert.DoesNotContain("AbriendoCaja", salida);
         Assert.Equal(TimeSpan.Zero, TiempoManager.GetInstancia().GetTiempoRestanteRecompensa(JugadorManager.GetInstancia().GetCajasActuales()[0]));
+
+        // A box bought while the video chest's timer is still being saved gets an id of its own.
+        RefugioManager refugio = RefugioManager.GetInstancia();
+        StandInPlayer.Host.StartCoroutine(refugio.CrearRecompensaVideo(StandInPlayer.Host));
+        StandInPlayer.RunCoroutine(refugio.ComprarCaja(1, 0, StandInPlayer.Host));
+        Assert.NotEqual(TiempoManager.GetInstancia().GetIDRecompensaVideo(), JugadorManager.GetInstancia().GetCajasActuales()[1]);
     }
 
     [Fact]

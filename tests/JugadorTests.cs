@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -57,23 +58,41 @@ public class JugadorTests
         salida = Escena.Jugar("wait 3", "show VistaVideoRecompensa", "wait 28860", "show VistaVideoRecompensa");
         Assert.Matches("Cofre: button disabled\\s+TiempoCofre: \"[78]h ", salida);
         Assert.Matches("Cofre: button\\s+TiempoCofre: \"\"", salida);
+
+        // A timer removed before its first tick never ticks.
+        Recompensa video = new RecompensaVideo(99, 0, TimeSpan.FromHours(8));
+        TiempoManager.GetInstancia().AñadirTiempo(video);
+        TiempoManager.GetInstancia().EliminarRecompensa(99);
+        Escena.Jugar("wait 2");
+        Assert.Equal(TimeSpan.FromHours(8), video.GetTiempoRestanteRecompensa());
     }
 
     [Fact]
     public void RecompensaDiariaPagaElPrimerDiaYSigueLaRacha()
     {
-        Escena.NuevoJugador(carpeta, "Ana");
-        int dinero = Dinero();
-        Escena.Abrir(carpeta, "SplashScreen");
-        string salida = Escena.Jugar("wait 3", "show RecompensaDiaria");
-        Assert.Contains("(nothing on screen)", salida);
-        Assert.Equal(dinero, Dinero());
+        CultureInfo cultura = CultureInfo.CurrentCulture;
+        try
+        {
+            // The claim is saved on a device in one region and read after it changed region.
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Escena.NuevoJugador(carpeta, "Ana");
+            int dinero = Dinero();
+            Escena.Abrir(carpeta, "SplashScreen");
+            string salida = Escena.Jugar("wait 3", "show RecompensaDiaria");
+            Assert.Contains("(nothing on screen)", salida);
+            Assert.Equal(dinero, Dinero());
 
-        salida = PasanDias(1);
-        Assert.Contains("consecutiveDay: \"2 consecutive days\"", salida);
-        Assert.Contains("textoDinero: \"x1000\"", salida);
-        Assert.Equal(dinero + 1000, Dinero());
-        Assert.Equal(3, PlayerPrefs.GetInt("dia"));
+            CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+            salida = PasanDias(1);
+            Assert.Contains("consecutiveDay: \"2 consecutive days\"", salida);
+            Assert.Contains("textoDinero: \"x1000\"", salida);
+            Assert.Equal(dinero + 1000, Dinero());
+            Assert.Equal(3, PlayerPrefs.GetInt("dia"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = cultura;
+        }
     }
 
     [Fact]

@@ -72,8 +72,9 @@ public class SalasTests
         ConstruirPesas();
         int dientes = MonedaManager.GetInstancia().GetCantidadActualDientes();
         string salida = Escena.Jugar("Sala4.SalaPulsada", "tap VistaTiempoConstruirMejorarSala/AcabarConstruccionMejora",
-            "show VistaTiempoConstruirMejorarSala/PopUpAvisoPagar", "tap VistaTiempoConstruirMejorarSala/PopUpAvisoPagar/Aceptar",
+            "show VistaTiempoConstruirMejorarSala/PopUpAvisoPagar", "wait 1200", "tap VistaTiempoConstruirMejorarSala/PopUpAvisoPagar/Aceptar",
             "wait 1", "show Sala4");
+        // Accepted 20 minutes later, the price shown is the price paid.
         Assert.Contains("Mensaje3: \"12\"", salida);
         Assert.DoesNotContain("EnObras", salida);
         Assert.Equal(dientes - 12, MonedaManager.GetInstancia().GetCantidadActualDientes());

@@ -112,6 +112,15 @@ public class TiendaTests
         Assert.Contains("Mensaje2: \"Collar de cuero del toro?\"", salida);
         Assert.Contains("Mensaje2: \"" + Luchadores().GetMovimientosRojo()[0].GetNombre() + "?\"", salida);
 
+        // Two movement types picked in quick succession: only the last one's list, as wide as before.
+        VistaSalaTienda tienda = UnityEngine.Object.FindObjectOfType<VistaSalaTienda>();
+        tienda.ContentMovimientos.sizeDelta = new Vector2(300, 0);
+        tienda.ActualizarTipoMovimiento(3);
+        tienda.ActualizarTipoMovimiento(4);
+        Escena.Jugar("wait 1");
+        Assert.Equal((Luchadores().GetMovimientosAmarillo().Count + 1) / 2, tienda.ContentMovimientos.Cast<Transform>().Count());
+        Assert.Equal(300, tienda.ContentMovimientos.sizeDelta.x);
+
         Escena.Abrir(carpeta, "SplashScreen");
         Escena.Jugar("wait 3");
         Assert.Equal(dinero + 5000 - 5000 - 1000 - 800, Dinero());
@@ -137,6 +146,13 @@ public class TiendaTests
         Assert.Contains("InfoScroll: \"Resources\"", salida);
         Assert.Contains("InfoDinero: \"" + (dinero + 5000).ToString("#,##0").Replace(',', '.') + "\"", salida);
         Assert.Contains("InfoDientes: \"" + (dientes - 50) + "\"", salida);
+
+        // Asked for twice in a row, the list still has one row a fighter.
+        VistaScrollView lista = UnityEngine.Object.FindObjectOfType<VistaScrollView>();
+        lista.Actualizar(0);
+        lista.Actualizar(0);
+        Escena.Jugar("wait 1");
+        Assert.Equal(3, lista.Content.Cast<Transform>().Count());
     }
 
     [Fact]

@@ -24,6 +24,7 @@ namespace UnityEngine
             StandInPlayer.Step(c);
             return c;
         }
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in StandInPlayer.coroutines.Where(c => c.owner == (object)this)) c.done = true;
