@@ -174,9 +174,9 @@ public class LuchadorCombate
         if (movimientoConVentaja.Count == 0)
         {
             indice = 0;
-            // Fallback starts from the first move even if it is on cooldown, so it is returned
-            // when no ready move beats its power.
-            elegido = movimientos[0];
+            // Fallback starts from the first ready move, so a move on cooldown is returned only
+            // when none is ready (then the first move).
+            elegido = movimientos.Find(m => MovimientoListo(movimientos.IndexOf(m))) ?? movimientos[0];
             foreach (Movimiento m in movimientos)
             {
                 if (m.GetPoder() > elegido.GetPoder() && 

@@ -173,12 +173,10 @@ public class LuchadoresManager : ILuchadoresSujeto
     }
     public IEnumerator EliminarLuchador(Luchador luchador, MonoBehaviour mono)
     {
-        // The index is taken before the remote delete yields; if the list changes meanwhile, for
-        // instance by sorting or another removal, RemoveAt may drop a different fighter. If the
-        // fighter is absent the index is -1 and RemoveAt throws.
-        int index = this.luchadores.FindIndex(x => x.GetId() == luchador.GetId());
-
        yield return mono.StartCoroutine(this.modeloGameSparks.BorrarLuchador(luchador.GetId(), mono));
+        // The index is taken after the remote delete, so a list sorted or changed meanwhile still
+        // loses this fighter. If the fighter is absent the index is -1 and RemoveAt throws.
+        int index = this.luchadores.FindIndex(x => x.GetId() == luchador.GetId());
         this.luchadores.RemoveAt(index);
         ActualizarObservadores(1);
     }

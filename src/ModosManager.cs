@@ -156,7 +156,7 @@ public class ModosManager
         // reports progress of at most 0.9.
         AO.allowSceneActivation = false;//la escena no se activará al terminar de cargar
 
-        if (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
+        while (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
         {
             yield return null;//devuelve un valor nulo
         }
@@ -189,7 +189,7 @@ public class ModosManager
         AO = SceneManager.LoadSceneAsync("PantallaVS", LoadSceneMode.Additive);//carga asíncrona, se carga una escena "encima" de la que está cargada actualmente, osea que la escena actual no se eliminará al cargar la nueva
         AO.allowSceneActivation = false;//la escena no se activará al terminar de cargar
 
-        if (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
+        while (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
         {
             yield return null;//devuelve un valor nulo
         }
@@ -209,7 +209,7 @@ public class ModosManager
         AO = SceneManager.LoadSceneAsync("PantallaVS", LoadSceneMode.Additive);//carga asíncrona, se carga una escena "encima" de la que está cargada actualmente, osea que la escena actual no se eliminará al cargar la nueva
         AO.allowSceneActivation = false;//la escena no se activará al terminar de cargar
 
-        if (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
+        while (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
         {
             yield return null;//devuelve un valor nulo
         }
@@ -236,7 +236,7 @@ public class ModosManager
         AO = SceneManager.LoadSceneAsync("PantallaVS", LoadSceneMode.Additive);//carga asíncrona, se carga una escena "encima" de la que está cargada actualmente, osea que la escena actual no se eliminará al cargar la nueva
         AO.allowSceneActivation = false;//la escena no se activará al terminar de cargar
 
-        if (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
+        while (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
         {
             yield return null;//devuelve un valor nulo
         }
@@ -258,7 +258,7 @@ public class ModosManager
         AO = SceneManager.LoadSceneAsync("PantallaVS", LoadSceneMode.Additive);//carga asíncrona, se carga una escena "encima" de la que está cargada actualmente, osea que la escena actual no se eliminará al cargar la nueva
         AO.allowSceneActivation = false;//la escena no se activará al terminar de cargar
 
-        if (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
+        while (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
         {
             yield return null;//devuelve un valor nulo
         }
@@ -275,7 +275,7 @@ public class ModosManager
         AO = SceneManager.LoadSceneAsync("PantallaVS", LoadSceneMode.Additive);//carga asíncrona, se carga una escena "encima" de la que está cargada actualmente, osea que la escena actual no se eliminará al cargar la nueva
         AO.allowSceneActivation = false;//la escena no se activará al terminar de cargar
 
-        if (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
+        while (AO.progress < 0.9f)//el progreso de la corrutina (cuanto falta para que termine de cargar)
         {
             yield return null;//devuelve un valor nulo
         }

@@ -74,8 +74,7 @@ public class UnityAdsManager : MonoBehaviour
         videoVisto = false;
         //Lanza un anuncio con el tipo : rewardedVideo, que es el tipo que se encarga de dar recompensa cuando lo vez, y espera a que termine para ejecutar AdResultado
         Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = AdResultado });
-        // Sound is muted only after Show is called. AdResultado restores it on Skipped or
-        // Finished.
+        // Sound is muted only after Show is called. AdResultado restores it on any result.
         AudioListener.volume = 0f;
 
     }
@@ -100,11 +99,13 @@ public class UnityAdsManager : MonoBehaviour
     /// </param>
     void AdResultado(ShowResult showResult)
     {
-        // A Failed result sets neither flag and leaves the volume at 0, so callers polling
-        // GetVideoVisto or GetVideoCerrado see both stay false.
+        // A Failed result counts as closed: there is no reward, but callers polling
+        // GetVideoCerrado go on and the sound comes back.
         switch (showResult)
         {
             case ShowResult.Failed:
+                videoCerrado = true;
+                AudioListener.volume = 1f;
                 break;
             case ShowResult.Skipped:
                 videoCerrado = true;

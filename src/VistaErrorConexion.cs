@@ -73,12 +73,14 @@ public class VistaErrorConexion : MonoBehaviour, IGameSparksObservador
                 cargaSinOpacidadOn++;
                 break;
             case 4:
-                // The transparent overlay is hidden on the first state 4 even when the counter is
-                // still above zero after it.
-                CargaSinOpacidad.SetActive(false);
                 if (cargaSinOpacidadOn > 0)
                 {
                     cargaSinOpacidadOn--;
+                }
+                // The transparent overlay stays while a request it was opened for is still open.
+                if (cargaSinOpacidadOn == 0)
+                {
+                    CargaSinOpacidad.SetActive(false);
                 }
                 break;
         }

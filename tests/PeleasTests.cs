@@ -324,6 +324,12 @@ public class PeleasTests
         Jugada otra = ia.ElegirJugada(new List<LuchadorCombate> { new LuchadorCombate(0, 5, 5, 5, 5, 9, 1, 0, 0, 1), sinVentaja });
         Assert.Same(sinVentaja, otra.Defensor);
         Assert.Equal(22, otra.Movimiento.GetPoder());
+
+        // The first move cooling down and stronger than the ready ones: the strongest ready one.
+        LuchadorCombate primero = new LuchadorCombate(0, 5, 5, 5, 5, 50, 1, 1, 1, 0);
+        foreach (int id in new[] { 3, 0, 8 }) primero.AddMovimiento(new Movimiento(1, id));
+        primero.UsarMovimiento(0);
+        Assert.Equal(22, primero.ElegirJugada(new List<LuchadorCombate> { sinVentaja }).Movimiento.GetPoder());
     }
 
     [Fact]
