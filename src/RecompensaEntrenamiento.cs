@@ -72,7 +72,6 @@ public class RecompensaEntrenamiento : Recompensa
         {
             TimeSpan difference = tiempoActual - this.tiempoFinal;
             int ejecuciones = this.NumeroDeEjecucionesRecompensa(difference.TotalMinutes);
-            int minutosRestantes = this.MinutosRestantesRecompensa(difference.TotalMinutes, ejecuciones);
             // The loop runs ejecuciones + 1 times: one for the period that ended at tiempoFinal
             // plus one for each full period after it. Example: 65 minutes late with a 30-minute
             // period gives 2 + 1 = 3.
