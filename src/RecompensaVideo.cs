@@ -66,7 +66,6 @@ public class RecompensaVideo : Recompensa
     {
         // Set before the yield so the timer does not run it twice.
         recompensaEjecutada = true;
-        RefugioManager refugio = RefugioManager.GetInstancia();
         GameSparksManager gameSparks = GameSparksManager.GetInstancia();
         //se borra de la base de datos el tiempo de la espera
         mono.StartCoroutine(gameSparks.BorrarVideoTiempo(id, mono));
