@@ -1359,7 +1359,7 @@ public class RefugioManager : IRefugioSujeto
 
 	/// <summary>
 	/// Builds a fresh base in a fixed layout: 0 Bar, 1 Trono, 2 Tienda, 3 Enfermeria, 4 and 5
-	/// SinConstruir, and 6 to 19 Bloqueada. The throne unlocks in M
+	/// SinConstruir, and 6 to 19 Bloqueada, which the throne unlocks in MejorarSala.
 	/// </summary>
 	public string CrearRefugio()
     {
