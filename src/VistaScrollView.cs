@@ -574,9 +574,9 @@ public class VistaScrollView : MonoBehaviour
                 // clears it after that slot is filled.
                 if (mostrarBotonQuitar)
                 {
-                    Transform transform = obj.Find("QuitarObjeto");
-                    transform.gameObject.SetActive(true);
-                    transform.GetComponentInChildren<Button>().onClick.AddListener(() =>
+                    Transform quitarObjeto = obj.Find("QuitarObjeto");
+                    quitarObjeto.gameObject.SetActive(true);
+                    quitarObjeto.GetComponentInChildren<Button>().onClick.AddListener(() =>
                     {
                         // This listener reads the field luchador when it is clicked, not when it
                         // is added.
@@ -585,17 +585,17 @@ public class VistaScrollView : MonoBehaviour
                 }
                 else
                 {
-                    Transform transform = obj.Find("InfoObjeto");
-                    transform.gameObject.SetActive(true);
-                    transform.Find("Nombre").GetComponent<Text>().text = controlador.GetNombreObjeto(elementoActual);
-                    transform.Find("InfoObjeto").GetComponent<Text>().text = controlador.GetInfoObjeto(elementoActual);
-                    transform.Find("Nivel").GetComponentInChildren<Text>().text = controlador.GetNivelObjeto(elementoActual).ToString();
-                    transform.Find("ImagenObjeto").GetComponent<Image>().sprite = Resources.Load<Sprite>(PathEquipamiento + controlador.GetIdObjeto(elementoActual).ToString());
+                    Transform infoObjeto = obj.Find("InfoObjeto");
+                    infoObjeto.gameObject.SetActive(true);
+                    infoObjeto.Find("Nombre").GetComponent<Text>().text = controlador.GetNombreObjeto(elementoActual);
+                    infoObjeto.Find("InfoObjeto").GetComponent<Text>().text = controlador.GetInfoObjeto(elementoActual);
+                    infoObjeto.Find("Nivel").GetComponentInChildren<Text>().text = controlador.GetNivelObjeto(elementoActual).ToString();
+                    infoObjeto.Find("ImagenObjeto").GetComponent<Image>().sprite = Resources.Load<Sprite>(PathEquipamiento + controlador.GetIdObjeto(elementoActual).ToString());
                     // Items this fighter cannot equip get no click listener and are drawn at 30%
                     // alpha.
                     if (controlador.PuedeEquiparObjeto(elementoActual, luchador))
                     {
-                        transform.GetComponentInChildren<Button>().onClick.AddListener(() =>
+                        infoObjeto.GetComponentInChildren<Button>().onClick.AddListener(() =>
                         {
                             VistaInfoPersonaje.EquiparObjetoDisponible(elementoActual);
                         });
@@ -603,23 +603,23 @@ public class VistaScrollView : MonoBehaviour
                     else
                     {
                         //Cambiar visibilidad del objeto en botón para no poder equiparlo.
-                        var color = transform.Find("Nombre").GetComponent<Text>().color;
-                        transform.Find("Nombre").GetComponent<Text>().color = new Color(color.r, color.g, color.b, 0.3f);
+                        var color = infoObjeto.Find("Nombre").GetComponent<Text>().color;
+                        infoObjeto.Find("Nombre").GetComponent<Text>().color = new Color(color.r, color.g, color.b, 0.3f);
 
-                        color = transform.Find("InfoObjeto").GetComponent<Text>().color;
-                        transform.Find("InfoObjeto").GetComponent<Text>().color = new Color(color.r, color.g, color.b, 0.3f);
+                        color = infoObjeto.Find("InfoObjeto").GetComponent<Text>().color;
+                        infoObjeto.Find("InfoObjeto").GetComponent<Text>().color = new Color(color.r, color.g, color.b, 0.3f);
 
-                        color = transform.Find("Nivel").GetComponent<Image>().color;
-                        transform.Find("Nivel").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
+                        color = infoObjeto.Find("Nivel").GetComponent<Image>().color;
+                        infoObjeto.Find("Nivel").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
 
-                        color = transform.Find("Nivel").GetComponentInChildren<Text>().color;
-                        transform.Find("Nivel").GetComponentInChildren<Text>().color = new Color(color.r, color.g, color.b, 0.3f);
+                        color = infoObjeto.Find("Nivel").GetComponentInChildren<Text>().color;
+                        infoObjeto.Find("Nivel").GetComponentInChildren<Text>().color = new Color(color.r, color.g, color.b, 0.3f);
 
-                        color = transform.Find("ImagenObjeto").GetComponent<Image>().color;
-                        transform.Find("ImagenObjeto").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
+                        color = infoObjeto.Find("ImagenObjeto").GetComponent<Image>().color;
+                        infoObjeto.Find("ImagenObjeto").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
 
-                        color = transform.Find("Fondo").GetComponent<Image>().color;
-                        transform.Find("Fondo").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
+                        color = infoObjeto.Find("Fondo").GetComponent<Image>().color;
+                        infoObjeto.Find("Fondo").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
                     }
                 }
                 break;
