@@ -101,8 +101,7 @@ public class VistaSala : MonoBehaviour, IRefugioObservador, IJugadorObservador
      */
 	private Sprite GetSpriteSala(TipoSala tipo)
     {
-        Sprite spriteSala = Resources.Load<Sprite> (GetPathImagenDefinitiva(tipo));
-        return spriteSala;
+        return Resources.Load<Sprite> (GetPathImagenDefinitiva(tipo));
 	}
 
     /**

@@ -141,9 +141,8 @@ public class VistaSalaEnfermeria : MonoBehaviour, ITiempoObservador, ILuchadores
             incrementoValor += ((PrefabLuchadorEnfermeria.GetComponent<RectTransform>().sizeDelta.y + EspacioEntrePrefabs) * -1);
 
 
-            Transform prefabTrans = prefabAñadir.transform;
             //itera por los prefab dentro del prefab original
-            foreach (Transform prefabHijo in prefabTrans) {
+            foreach (Transform prefabHijo in prefabAñadir.transform) {
                 if (eliminarElementosLista) {
                     break;
                 }

@@ -817,8 +817,7 @@ public class VistaTutorial : MonoBehaviour
 
         // Quality values 0 to 3 map to bronze, silver, gold and platinum badges. Any other value
         // shows no badge. Badges are only switched on, never off.
-        int calidad = controlador.GetCalidadluchador(posicion);
-        switch (calidad)
+        switch (controlador.GetCalidadluchador(posicion))
         {
             case 0:
                 luchador.transform.Find("CalidadBronce").gameObject.SetActive(true);
