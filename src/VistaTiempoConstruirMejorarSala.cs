@@ -119,8 +119,8 @@ public class VistaTiempoConstruirMejorarSala : MonoBehaviour, ITiempoObservador 
 
 			PopUpAvisoPagar.transform.Find("ImagenDiente").gameObject.SetActive(true);
 
-			// The status check compares against 1. Any other value is treated as an upgrade.
-			if(controlador.GetEstaSiendoConstruida(sala) == 1)
+			// The status check compares against Verdadero. Any other value is treated as an upgrade.
+			if(controlador.GetEstaSiendoConstruida(sala) == (int)EstaSiendoConstruida.Verdadero)
 			{
 				PopUpAvisoPagar.transform.Find("Mensaje1").GetComponent<Text>().text = "Build";
 			}
