@@ -157,7 +157,7 @@ public class VistaSalaTienda : MonoBehaviour, IAPObservador
         modo = 2;
         // Blue (1) is the default movement type. ActualizarTipoMovimiento(1) right after opening
         // does not reload the list.
-        tipoMovimiento = 1;
+        tipoMovimiento = (int)Naturaleza.Azul;
         controlador.ScrollMovimientosAzul();
         BotonesScrollMovimientos.SetActive(true);
         ContentMovimientos.gameObject.SetActive(true);
@@ -669,19 +669,19 @@ public class VistaSalaTienda : MonoBehaviour, IAPObservador
             EliminarObjetosScroll();
             switch (tipoMovimiento)
             {
-                case 0:
+                case (int)Naturaleza.Gris:
                     controlador.ScrollMovimientosGris();
                     break;
-                case 1:
+                case (int)Naturaleza.Azul:
                     controlador.ScrollMovimientosAzul();
                     break;
-                case 2:
+                case (int)Naturaleza.Rojo:
                     controlador.ScrollMovimientosRojo();
                     break;
-                case 3:
+                case (int)Naturaleza.Verde:
                     controlador.ScrollMovimientosVerde();
                     break;
-                case 4:
+                case (int)Naturaleza.Amarillo:
                     controlador.ScrollMovimientosAmarillo();
                     break;
             }
