@@ -101,7 +101,7 @@ public static partial class Program
         {
             System.Reflection.FieldInfo f = script.GetType().GetField(campo);
             GameObject hijo = Hijo(ventana.transform, campo, activos);
-            f.SetValue(script, f.FieldType == typeof(GameObject) ? hijo : (object)hijo.AddComponent(f.FieldType));
+            f.SetValue(script, f.FieldType == typeof(GameObject) ? hijo : hijo.AddComponent(f.FieldType));
         }
     }
 
