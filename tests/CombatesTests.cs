@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The shelter's fight windows: bar, throne, competitive and leagues (jobs 15 to 18).</summary>
+/// <summary>The shelter's fight windows: bar, throne, competitive and leagues.</summary>
 public class CombatesTests
 {
     private readonly string carpeta = Path.Combine(Path.GetTempPath(), "combates-" + Guid.NewGuid());
