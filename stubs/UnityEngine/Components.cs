@@ -24,7 +24,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public void Play() { }
-        public void PlayOneShot(AudioClip oneShot) { }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public static class AudioListener

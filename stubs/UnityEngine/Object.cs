@@ -114,7 +114,7 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public Transform transform => go.transform;
         public override string name { get => go._name; set => go._name = value; }
-        public bool CompareTag(string t) => go.tag == t;
+        public bool CompareTag(string tag) => go.tag == tag;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
@@ -156,15 +156,15 @@ namespace UnityEngine
             set => localEulerAngles = parentT == null ? value : value - parentT.eulerAngles;
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform parent) => SetParent(parent, true);
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 world = position;
             SceneManagement.SceneData scene = root.go.sceneData;
             if (parentT != null) parentT.children.Remove(this);
-            parentT = p;
-            if (p != null) p.children.Add(this);
-            go.sceneData = p == null ? scene : null;
+            parentT = parent;
+            if (parent != null) parent.children.Add(this);
+            go.sceneData = parent == null ? scene : null;
             if (worldPositionStays) position = world;
             StandInPlayer.Refresh(go);
         }
