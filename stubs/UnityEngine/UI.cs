@@ -67,17 +67,17 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0f;
         public float maxValue = 1f;
-        private float v;
+        private float _value;
 
         /// <summary>Clamped to [minValue, maxValue]; a change calls the onValueChanged listeners.</summary>
         public float value
         {
-            get => Mathf.Clamp(v, minValue, maxValue);
+            get => Mathf.Clamp(_value, minValue, maxValue);
             set
             {
                 float nuevo = Mathf.Clamp(value, minValue, maxValue);
-                if (nuevo == v) return;
-                v = nuevo;
+                if (nuevo == _value) return;
+                _value = nuevo;
                 onValueChanged.Invoke(nuevo);
             }
         }
@@ -87,17 +87,17 @@ namespace UnityEngine.UI
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        private string t = "";
+        private string _text = "";
 
         /// <summary>A change calls the onValueChanged listeners.</summary>
         public string text
         {
-            get => t;
+            get => _text;
             set
             {
                 string nuevo = value ?? "";
-                if (nuevo == t) return;
-                t = nuevo;
+                if (nuevo == _text) return;
+                _text = nuevo;
                 onValueChanged.Invoke(nuevo);
             }
         }
