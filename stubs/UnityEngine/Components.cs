@@ -42,8 +42,8 @@ namespace UnityEngine
             get
             {
                 var all = StandInPlayer.FindAll(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).ToList();
-                Camera c0 = all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
-                if (c0 != null) return c0;
+                Camera camera = all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
+                if (camera != null) return camera;
                 var g = new GameObject("Main Camera") { tag = "MainCamera" };
                 return g.AddComponent<Camera>();
             }
