@@ -177,7 +177,7 @@ public static partial class Program
     }
 
     /// <summary>A list row prefab (outside the scene) holding n entries named nombre0..., each with the
-    /// hidden children of Etiquetas.</summary>
+    /// hidden children that EtiquetasOcultas makes of ocultos.</summary>
     static GameObject PrefabLista(string ruta, string nombre, int n, string ocultos = "")
     {
         GameObject prefab = Resources.Load<GameObject>(ruta);
