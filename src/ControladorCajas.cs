@@ -375,12 +375,10 @@ public class ControladorCajas
 
     public string GetPathImagenLuchador(int idLuchador)
     {
-        string path = string.Empty;
         Luchador infoLuchador = GetLuchador(idLuchador);
         // Image path is the original nature as a number, a slash, then the JSON id, for example
         // "2/15".
-        path = ((int)infoLuchador.GetNaturalezaOriginal()).ToString() + "/" + infoLuchador.GetIdJson().ToString();
-        return path;
+        return ((int)infoLuchador.GetNaturalezaOriginal()).ToString() + "/" + infoLuchador.GetIdJson().ToString();
     }
 
     public Naturaleza GetNaturalezaLuchador(int idLuchador)
