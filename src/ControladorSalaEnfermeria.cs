@@ -199,13 +199,13 @@ public class ControladorSalaEnfermeria
     {
         List<int> recompensas = modeloRefugio.GetRecompensasSala(sala);
 
-        // The 0 and 1 calls bracket the server work, telling observers a GameSparks operation
-        // started and ended.
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        // The Loading and Loaded calls bracket the server work, telling observers a GameSparks
+        // operation started and ended.
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return mono.StartCoroutine(modeloTiempo.EjecutarRecompensa(recompensas[idRecompensa]));
         yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDientes(dientes, mono));
         AnaliticasManager.GetInstancia().PagoGemas(2);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
     }
 
     public int GetIdRecompensa(int sala, int idPosicionRecompensa)
@@ -257,10 +257,10 @@ public class ControladorSalaEnfermeria
 
         System.TimeSpan tiempoReducir = new System.TimeSpan(0, MinutosReducirEnfermeriaRecompensa, 0);
 
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return mono.StartCoroutine(modeloTiempo.ActualizarReducirTiempoFinalEnfermeria(recompensas[idRecompensa], tiempoReducir, mono));
         AnaliticasManager.GetInstancia().VideoVisto();
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
     }
 
     public bool HayConsejosSalas()

@@ -207,12 +207,12 @@ public class ControladorSalaEntrenamientoOcio
 
         List<int> recompensas = modeloRefugio.GetRecompensasSala(sala);
 
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // The fighter is set to Libre first and the reward is then removed from the room, one step
         // after the other.
         yield return mono.StartCoroutine(luchador.CambiarEstado(Estado.Libre, mono));
         yield return mono.StartCoroutine(modeloRefugio.QuitarEntrenamiento(sala, recompensas[idRecompensa], mono));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         vista.EliminadoLuchadorEntrenamiento();
     }

@@ -70,13 +70,13 @@ public class ControladorSalaFusion
 
     public IEnumerator EmpezarFusionLuchadores(int sala, int idLuchadorBase, int idLuchadorSoporte)
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // The room's fusion record is created first, then both fighters move to the Fusion state.
         yield return mono.StartCoroutine(modeloRefugio.EmpezarFusionLuchadores(sala, idLuchadorBase, idLuchadorSoporte, mono));
         yield return mono.StartCoroutine(modeloLuchadores.GetLuchadorID(idLuchadorBase).CambiarEstado(Estado.Fusion, mono));
         yield return mono.StartCoroutine(modeloLuchadores.GetLuchadorID(idLuchadorSoporte).CambiarEstado(Estado.Fusion, mono));
 
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         vista.MostrarSala(GetCapacidadSala(sala));
     }
 
@@ -113,12 +113,12 @@ public class ControladorSalaFusion
     {
         List<int> recompensasSala = modeloRefugio.GetRecompensasSala(sala);
 
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // The reward is run before the fusion is removed from the room, and the fighter list is
         // then sorted again.
         yield return mono.StartCoroutine(modeloTiempo.EjecutarRecompensa(recompensasSala[0]));
         yield return mono.StartCoroutine(modeloRefugio.EliminarFusionSala(sala, recompensasSala[0], mono));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         modeloLuchadores.OrdenarLuchadores();
         vista.MostarFusionTerminada();
     }
@@ -133,10 +133,10 @@ public class ControladorSalaFusion
     /// </summary>
     public IEnumerator EliminarDientesParaAcabarFusion(int dientes)
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDientes(dientes, mono));
         AnaliticasManager.GetInstancia().PagoGemas(4);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         vista.TerminadoFusionConDientes();
     }

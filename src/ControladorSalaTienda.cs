@@ -79,23 +79,23 @@ public class ControladorSalaTienda {
     //----------------------------------------------------------------------------
     //Compra el recurso humano/batallon deseado con dinero
     public IEnumerator ComprarRecursosHumanosDinero(int dinero, int opcion) {
-        // The observers get 0 at the start of a server round trip and 1 at its end; every return
-        // path in a purchase must send both or the view stays in the waiting state.
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        // The observers get Loading at the start of a server round trip and Loaded at its end; every
+        // return path in a purchase must send both or the view stays in the waiting state.
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // The item is granted before the money is taken, and each step waits for the previous
         // coroutine, so a failure while granting still leaves the money untouched.
         yield return mono.StartCoroutine(ComprarRecursosHumanos(opcion, mono));
         yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDinero(dinero, mono));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         vista.ActualizarRecursosHumanos();
         vista.ReproducirCajaSonido();
     }
     //----------------------------------------------------------------------------
     //Compra un luchador/obrero dependiendo de la posicion del boton pulsado
     private IEnumerator ComprarRecursosHumanos(int opcion, MonoBehaviour mono) {
-        // This sends its own 0 and 1 inside the outer pair, so observers see a nested start and
-        // end before the outer purchase finishes.
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        // This sends its own Loading and Loaded inside the outer pair, so observers see a nested
+        // start and end before the outer purchase finishes.
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         int idLuchador = 0;
         bool mostrarPanelLuchador = false;
         // Option 0 buys a worker and 1 to 4 buy a fighter of the red, green, yellow or blue
@@ -128,7 +128,7 @@ public class ControladorSalaTienda {
         // Analytics records the option for every purchase, including option 0, which is a worker
         // and not a fighter.
         AnaliticasManager.GetInstancia().LuchadorComprado(opcion);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         if (mostrarPanelLuchador) { vista.MostrarPanelLuchadorComprado(idLuchador); }
     }
     //----------------------------------------------------------------------------
@@ -253,12 +253,12 @@ public class ControladorSalaTienda {
     //------------------------------------------------------------
     //Compra el objeto gameplay pasado por parametro
     public IEnumerator ComprarEquipamiento(int elemento, int dinero) {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // The index refers to the list loaded by ScrollEquipamiento, so this must not run before
         // that method.
         yield return mono.StartCoroutine(modeloLuchadores.AñadirObjetoNuevoDisponible(equipamiento[elemento], mono));
         yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDinero(dinero, mono));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         vista.ReproducirCajaSonido();
     }
     //----------------------------------------------------------------------------
@@ -373,12 +373,12 @@ public class ControladorSalaTienda {
             case 3: movimientos = movimientosVerde; break;
             case 4: movimientos = movimientosAmarillo; break;
         }
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // As with equipment, the move is added before the money is removed, and the index refers
         // to the list loaded by the matching Scroll method.
         yield return mono.StartCoroutine(modeloLuchadores.AddMovimientoInventario(movimientos[movimiento], mono));
         yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDinero(dinero, mono));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         vista.ReproducirCajaSonido();
     }
     //----------------------------------------------------------------------------
@@ -429,12 +429,12 @@ public class ControladorSalaTienda {
         // is charged and observers get no signal.
         for (int i = 0; i < cajas.Length; i++) {
             if (cajas[i] == -1) {
-                modeloGameSparks.ActualizarGameSparksObservadores(0);
+                modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
                 yield return mono.StartCoroutine(modeloRefugio.ComprarCaja(i, calidadCaja, mono));
                 // The charge is recomputed from the box quality instead of being passed in by the
                 // caller.
                 yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDinero(GetCosteCaja(calidadCaja), mono));
-                modeloGameSparks.ActualizarGameSparksObservadores(1);
+                modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
                 vista.ReproducirCajaSonido();
                 break;
             }
@@ -445,12 +445,12 @@ public class ControladorSalaTienda {
     //----------------------------------------------------------------------------
     //Compra el dinero deseado pasado por parametro
     public IEnumerator ComprarDinero(int opcionDinero) {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         // The money is added before the teeth are taken, and both amounts come from the same
         // option index, so cost and value stay paired.
         yield return mono.StartCoroutine(modeloMoneda.AñadirCantidadDinero(modeloMoneda.GetValorDinero(opcionDinero), mono));
         yield return mono.StartCoroutine(modeloMoneda.EliminarCantidadDientes(modeloMoneda.GetCosteDinero(opcionDinero), mono));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
     }
     //----------------------------------------------------------------------------
     //Compra 80 dientes

@@ -90,7 +90,7 @@ public class ControladorSalaTrono {
     public IEnumerator CambiarEquipoTronoGameSparks(bool cerrarHUDTrono) {
         int[] equipoTrono = modeloJugador.GetEquipoTrono();
         bool equipoCambiado = false;
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         for (int i = 0; i < 3; i++) {
             // Only changed slots are sent to the server, one call at a time in order.
             if (equipoTronoACambiar[i] != equipoTrono[i]) {
@@ -100,7 +100,7 @@ public class ControladorSalaTrono {
         }
         // Player observers are notified only if at least one slot was actually sent.
         if (equipoCambiado) { modeloJugador.ActualizarObservador(); }
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         if (cerrarHUDTrono) { vista.CerrarHUDTrono(); }
     }
     //----------------------------------------------------------------------------
@@ -169,7 +169,7 @@ public class ControladorSalaTrono {
     //--------------------------------GESTION DE LIGAS Y CARGA DE COMPETITIVO------------------
     //----------------------------------------------------------------------------
     public IEnumerator CargarCompetitivo() {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         int poder = modeloJugador.GetPoderUsuario();
         // The league is loaded first, then pending throne team changes are saved without closing
         // the throne HUD, and only then are the match results checked.
@@ -190,7 +190,7 @@ public class ControladorSalaTrono {
             }
             else { yield return mono.StartCoroutine(modeloJugador.ReiniciarPartidas(mono)); }
         }
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         vista.AbrirHUDCompetitivo();
     }
     //----------------------------------------------------------------------------

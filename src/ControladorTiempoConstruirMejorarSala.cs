@@ -151,9 +151,9 @@ public class ControladorTiempoConstruirMejorarSala
     {
         List<int> recompensasSala = this.modeloRefugio.GetRecompensasSala(sala);
 
-        // 0 and 1 bracket the server work. The same pattern is used before and after each
-        // GameSparks sequence in these files.
-        this.modeloGameSparks.ActualizarGameSparksObservadores(0);
+        // Loading and Loaded bracket the server work. The same pattern is used before and after
+        // each GameSparks sequence in these files.
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
 
         bool estaSiendoConstruida = false;
 
@@ -178,7 +178,7 @@ public class ControladorTiempoConstruirMejorarSala
             AnaliticasManager.GetInstancia().PagoGemas(1);
         }
 
-        this.modeloGameSparks.ActualizarGameSparksObservadores(1);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         if (this.GetEsTutorial() == 1)
         {

@@ -35,12 +35,12 @@ public class ControladorVideoRecompensa {
     /// </summary>
     public IEnumerator EsperarTerminarCargarVideo()
     {
-        this.modeloGameSparks.ActualizarGameSparksObservadores(0);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
 
         //Crear recompensa en bbdd
         yield return this.modeloRefugio.CrearRecompensaVideo(this.mono);
 
-        this.modeloGameSparks.ActualizarGameSparksObservadores(1);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         //Mostrar boton video o no
         this.vista.VerAnuncioReducirTiempo(this.modeloUnityAds.VideoCargado());
@@ -147,14 +147,14 @@ public class ControladorVideoRecompensa {
             premio = 1;
         }
 
-        this.modeloGameSparks.ActualizarGameSparksObservadores(0);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
 
         //Dar el premio
         yield return this.GuardarRecompensa(premio);
 
         AnaliticasManager.GetInstancia().VideoVisto();
 
-        this.modeloGameSparks.ActualizarGameSparksObservadores(1);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
     }
 
     /// <summary>
@@ -185,12 +185,12 @@ public class ControladorVideoRecompensa {
     /// <returns>Vacío</returns>
     public IEnumerator VideoCerrado()
     {
-        this.modeloGameSparks.ActualizarGameSparksObservadores(0);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
 
         //Borrar recompensa en bbdd
         yield return this.modeloRefugio.BorrarRecompensaVideo(this.GetIDVideoRecompensa(), this.mono);
 
-        this.modeloGameSparks.ActualizarGameSparksObservadores(1);
+        this.modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         this.vista.HabilitarVerVideo();
     }
