@@ -159,7 +159,7 @@ public class ControladorOpciones
      public bool HayConsejosSalas()
     {
         int consejosSalas = modeloJugador.GetConsejosSalas();
-        if (consejosSalas == 1)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {            
             return true;
         }
@@ -172,14 +172,14 @@ public class ControladorOpciones
     {
         int consejosSalas = modeloJugador.GetConsejosSalas();
         // Consejos encendidos, apagamos
-        if (consejosSalas == 1)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {            
-            modeloJugador.SetConsejosSalas(0);            
+            modeloJugador.SetConsejosSalas((int)SiguientePantallaSalas.SinConsejos);            
         }
         // Consejos apagados, encendemos
         else
         {
-            modeloJugador.SetConsejosSalas(1);
+            modeloJugador.SetConsejosSalas((int)SiguientePantallaSalas.Consejos);
         }
 
     }

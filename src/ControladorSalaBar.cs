@@ -128,7 +128,7 @@ public class ControladorSalaBar
     public bool HayConsejosSalas()
     {
         int consejosSalas = modeloJugador.GetConsejosSalas();
-        if (consejosSalas == 1)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {            
             return true;
         }

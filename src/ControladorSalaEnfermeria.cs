@@ -268,7 +268,7 @@ public class ControladorSalaEnfermeria
         int visto = modeloJugador.GetConsejosSalas();
 
         // Only a stored value of exactly 1 counts as tips being present.
-        if (visto == 1)
+        if (visto == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }

@@ -297,7 +297,7 @@ public class ControladorSalaEntrenamientoOcio
     {
         int visto = modeloJugador.GetConsejosSalas();
 
-        if (visto == 1)
+        if (visto == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }

@@ -214,7 +214,7 @@ public class ControladorSalaFusion
     {
         int visto = modeloJugador.GetConsejosSalas();
 
-        if (visto == 1)
+        if (visto == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }

@@ -75,7 +75,7 @@ public class ControladorSalaOperaciones {
         // The manager stores the setting as an int, and only the value 1 counts as on; any other
         // value means no tips.
         int hayConsejos = modeloJugador.GetConsejosSalas();
-        if (hayConsejos == 1) { return true; }
+        if (hayConsejos == (int)SiguientePantallaSalas.Consejos) { return true; }
         return false;
     }
     //----------------------------------------------------------------------------

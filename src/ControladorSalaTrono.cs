@@ -199,7 +199,7 @@ public class ControladorSalaTrono {
     //Comprueba si los jugadores han activado los consejos de las salas
     public bool HayConsejosSalas() {
         int hayConsejos = modeloJugador.GetConsejosSalas();
-        if (hayConsejos == 1) { return true; }
+        if (hayConsejos == (int)SiguientePantallaSalas.Consejos) { return true; }
         return false;
     }
     //----------------------------------------------------------------------------

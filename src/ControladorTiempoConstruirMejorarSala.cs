@@ -208,7 +208,7 @@ public class ControladorTiempoConstruirMejorarSala
     public bool HayConsejosSalas()
     {
         int consejosSalas = this.modeloJugador.GetConsejosSalas();
-        if (consejosSalas == 1)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }
