@@ -265,10 +265,10 @@ public class ControladorSalaEnfermeria
 
     public bool HayConsejosSalas()
     {
-        int visto = modeloJugador.GetConsejosSalas();
+        int consejosSalas = modeloJugador.GetConsejosSalas();
 
         // Only a stored value of exactly 1 counts as tips being present.
-        if (visto == (int)SiguientePantallaSalas.Consejos)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }

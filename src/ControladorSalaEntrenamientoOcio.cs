@@ -295,9 +295,9 @@ public class ControladorSalaEntrenamientoOcio
 
     public bool HayConsejosSalas()
     {
-        int visto = modeloJugador.GetConsejosSalas();
+        int consejosSalas = modeloJugador.GetConsejosSalas();
 
-        if (visto == (int)SiguientePantallaSalas.Consejos)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }

@@ -212,9 +212,9 @@ public class ControladorSalaFusion
 
     public bool HayConsejosSalas()
     {
-        int visto = modeloJugador.GetConsejosSalas();
+        int consejosSalas = modeloJugador.GetConsejosSalas();
 
-        if (visto == (int)SiguientePantallaSalas.Consejos)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {
             return true;
         }
