@@ -499,13 +499,13 @@ public class ControladorCajas
         // Type 0 is physical, 1 technique, 2 mixed; any other value gives an empty string.
         switch (infoTipoMovimiento)
         {
-            case 0:
+            case (int)TipoMovimiento.Fisico:
                 tipoMovimiento = "Physical";
                 break;
-            case 1:
+            case (int)TipoMovimiento.Tecnica:
                 tipoMovimiento = "Technique";
                 break;
-            case 2:
+            case (int)TipoMovimiento.Mixto:
                 tipoMovimiento = "Mixed";
                 break;
         }

@@ -307,11 +307,11 @@ public class ControladorSalaTienda {
         // The move's nature number uses the same 0 to 4 colour order; an unknown value gives an
         // empty string.
         switch (naturaleza) {
-            case 0: naturalezaMov = "Gris"; break;
-            case 1: naturalezaMov = "Azul"; break;
-            case 2: naturalezaMov = "Rojo"; break;
-            case 3: naturalezaMov = "Verde"; break;
-            case 4: naturalezaMov = "Amarillo"; break;
+            case (int)Naturaleza.Gris: naturalezaMov = "Gris"; break;
+            case (int)Naturaleza.Azul: naturalezaMov = "Azul"; break;
+            case (int)Naturaleza.Rojo: naturalezaMov = "Rojo"; break;
+            case (int)Naturaleza.Verde: naturalezaMov = "Verde"; break;
+            case (int)Naturaleza.Amarillo: naturalezaMov = "Amarillo"; break;
         }
         return naturalezaMov;
     }
@@ -330,9 +330,9 @@ public class ControladorSalaTienda {
         string tipoMov = string.Empty;
         // Only types 0 to 2 have a label; any other value gives an empty string.
         switch (tipo) {
-            case 0: tipoMov = "Physical"; break;
-            case 1: tipoMov = "Technique"; break;
-            case 2: tipoMov = "Mixed"; break;
+            case (int)TipoMovimiento.Fisico: tipoMov = "Physical"; break;
+            case (int)TipoMovimiento.Tecnica: tipoMov = "Technique"; break;
+            case (int)TipoMovimiento.Mixto: tipoMov = "Mixed"; break;
         }
         return tipoMov;
     }

@@ -604,19 +604,19 @@ public class ControladorScrollView{
         string naturalezaB = string.Empty;
         switch (naturaleza)
         {
-            case 0:
+            case (int)Naturaleza.Gris:
                 naturalezaB = "Gris";
                 break;
-            case 1:
+            case (int)Naturaleza.Azul:
                 naturalezaB = "Azul";
                 break;
-            case 2:
+            case (int)Naturaleza.Rojo:
                 naturalezaB = "Rojo";
                 break;
-            case 3:
+            case (int)Naturaleza.Verde:
                 naturalezaB = "Verde";
                 break;
-            case 4:
+            case (int)Naturaleza.Amarillo:
                 naturalezaB = "Amarillo";
                 break;
         }
@@ -629,13 +629,13 @@ public class ControladorScrollView{
         string tipoBase = string.Empty;
         switch (tipo)
         {
-            case 0:
+            case (int)TipoMovimiento.Fisico:
                 tipoBase = "Physical";
                 break;
-            case 1:
+            case (int)TipoMovimiento.Tecnica:
                 tipoBase = "Technique";
                 break;
-            case 2:
+            case (int)TipoMovimiento.Mixto:
                 tipoBase = "Mixed";
                 break;
         }
