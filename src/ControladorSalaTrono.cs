@@ -135,7 +135,7 @@ public class ControladorSalaTrono {
     //Comprueba si la sala pasada esta siendo mejorada
     public bool GetEstaSiendoMejorada(int sala) {
         // The manager reports upgrading as an int, and only 1 means an upgrade is running.
-        if (modeloRefugio.GetEstaSiendoMejorada(sala) == 1) { return true; }
+        if (modeloRefugio.GetEstaSiendoMejorada(sala) == (int)EstaSiendoMejorada.Verdadero) { return true; }
         return false;
     }
     //----------------------------------------------------------------------------

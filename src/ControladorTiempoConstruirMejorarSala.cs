@@ -124,8 +124,8 @@ public class ControladorTiempoConstruirMejorarSala
     /// <param name="sala">El index de la sala</param>
     /// <returns>True si esta siendo construida o mejorada, false si no lo esta</returns>
     public bool GetSalaEnConstruccionMejora(int sala){
-        if (this.modeloRefugio.GetEstaSiendoConstruida(sala) == 1 
-            || this.modeloRefugio.GetEstaSiendoMejorada(sala) == 1)
+        if (this.modeloRefugio.GetEstaSiendoConstruida(sala) == (int)EstaSiendoConstruida.Verdadero 
+            || this.modeloRefugio.GetEstaSiendoMejorada(sala) == (int)EstaSiendoMejorada.Verdadero)
         {
             return true;
         }
@@ -159,7 +159,7 @@ public class ControladorTiempoConstruirMejorarSala
 
         // Read before the reward runs, since running it may clear the "being built" flag. The flag
         // decides which analytics event is sent.
-        if (this.GetEstaSiendoConstruida(sala) == 1)
+        if (this.GetEstaSiendoConstruida(sala) == (int)EstaSiendoConstruida.Verdadero)
         {
             estaSiendoConstruida = true;
         }
