@@ -34,10 +34,7 @@ public class ControladorSalaFusion
         this.mono = mono;
     }
 
-    /// <summary>
-    /// Returns the current number of people in the room, not its maximum capacity.
-    /// </summary>
-    public int GetCapacidadSala(int sala)
+    public int GetNumeroPersonasSala(int sala)
     {
         return modeloRefugio.GetNumeroPersonasSala(sala);
     }
@@ -77,7 +74,7 @@ public class ControladorSalaFusion
         yield return mono.StartCoroutine(modeloLuchadores.GetLuchadorID(idLuchadorSoporte).CambiarEstado(Estado.Fusion, mono));
 
         modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
-        vista.MostrarSala(GetCapacidadSala(sala));
+        vista.MostrarSala(GetNumeroPersonasSala(sala));
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public class VistaSalaFusion : MonoBehaviour, ITiempoObservador
 	{
 		this.salaActual = sala;
 		HUDSalaFusion.SetActive(true);
-		this.personasSala = controlador.GetCapacidadSala(salaActual);
+		this.personasSala = controlador.GetNumeroPersonasSala(salaActual);
 		MostrarSala(personasSala);
 		// The camera is disabled while the room is open so input does not move it, and
 		// CerrarVentanaSala turns it back on.
@@ -446,7 +446,7 @@ public class VistaSalaFusion : MonoBehaviour, ITiempoObservador
 		VistaScrollView.EliminarObjetosScroll();
 		VistaScrollView.GetBotonVolver().onClick.RemoveListener(CerrarListaLuchadoresFusion);
 
-		controlador.GetCapacidadSala(salaActual);
+		controlador.GetNumeroPersonasSala(salaActual);
 
 		HUDSalaFusion.SetActive(true);
 	}
