@@ -31,7 +31,7 @@ public class ControladorSalaEntrenamientoOcio
         this.mono = mono;
     }
 
-    public void GetCapacidadSala(int sala)
+    public void MostrarCapacidadSala(int sala)
     {
         int numeroPersonasActualSala = modeloRefugio.GetNumeroPersonasSala(sala);
         int capacidadMaximaSala = modeloRefugio.GetCapacidadPersonasSala(sala);

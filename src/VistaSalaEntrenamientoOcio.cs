@@ -54,7 +54,7 @@ public class VistaSalaEntrenamientoOcio : MonoBehaviour, ITiempoObservador
     {
         this.salaActual = sala;
         // Número de personas máximo que se pueden colocar y personas actuales.
-        this.controlador.GetCapacidadSala(salaActual);
+        this.controlador.MostrarCapacidadSala(salaActual);
         if (this.controlador.HayConsejosSalas()) { this.ConsejoCara.SetActive(true); } else { this.ConsejoCara.SetActive(false); }
     }
 
@@ -356,7 +356,7 @@ public class VistaSalaEntrenamientoOcio : MonoBehaviour, ITiempoObservador
         this.PopUpAviso.SetActive(false);
 
         // Actualiza luchadores.
-        controlador.GetCapacidadSala(salaActual);
+        controlador.MostrarCapacidadSala(salaActual);
     }
 
     /// <summary>
@@ -416,7 +416,7 @@ public class VistaSalaEntrenamientoOcio : MonoBehaviour, ITiempoObservador
         this.VistaScrollView.GetBotonVolver().onClick.RemoveListener(CerrarListaLuchadoresDisponibles);
 
         // Actualiza luchadores.
-        controlador.GetCapacidadSala(salaActual);
+        controlador.MostrarCapacidadSala(salaActual);
 
         HUDSalaEntrenamientoOcio.SetActive(true);
 
