@@ -64,32 +64,32 @@ public class ManagerVS : MonoBehaviour
         // missing, Load returns null and Instantiate throws.
         string directorioPrefab = "Fighters/" + (int)LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[0]).GetNaturalezaOriginal() + "/" + LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[0]).GetIdJson();
         Debug.Log(directorioPrefab);
-        GameObject tipoPersonaje = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+        GameObject tipoPersonaje = Instantiate(Resources.Load(directorioPrefab) as GameObject);
         tipoPersonaje.transform.position = heroe1.position;
 
         directorioPrefab = "Fighters/" + (int)LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[1]).GetNaturalezaOriginal() + "/" + LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[1]).GetIdJson();
-        GameObject tipoPersonaje1 = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+        GameObject tipoPersonaje1 = Instantiate(Resources.Load(directorioPrefab) as GameObject);
         tipoPersonaje1.transform.position = heroe2.position;
 
         directorioPrefab = "Fighters/" + (int)LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[2]).GetNaturalezaOriginal() + "/" + LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[2]).GetIdJson();
-        GameObject tipoPersonaje2 = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+        GameObject tipoPersonaje2 = Instantiate(Resources.Load(directorioPrefab) as GameObject);
         tipoPersonaje2.transform.position = heroe3.position;
 
         // Tutorial rivals are fixed: fighter 0 of natures 1, 2 and 3.
         directorioPrefab = "Fighters/1/0";
-        GameObject enemy1 = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+        GameObject enemy1 = Instantiate(Resources.Load(directorioPrefab) as GameObject);
         enemy1.transform.position = rival1.position;
         // Negating the x scale mirrors the sprite so rivals face the player's team. It flips
         // whatever sign the prefab has, so the prefabs are assumed to face right.
         enemy1.transform.localScale = new Vector3(enemy1.transform.localScale.x * -1, enemy1.transform.localScale.y, enemy1.transform.localScale.z);
 
         directorioPrefab = "Fighters/2/0";
-        GameObject enemy2 = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+        GameObject enemy2 = Instantiate(Resources.Load(directorioPrefab) as GameObject);
         enemy2.transform.position = rival2.position;
         enemy2.transform.localScale = new Vector3(enemy2.transform.localScale.x * -1, enemy2.transform.localScale.y, enemy2.transform.localScale.z);
 
         directorioPrefab = "Fighters/3/0";
-        GameObject enemy3 = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+        GameObject enemy3 = Instantiate(Resources.Load(directorioPrefab) as GameObject);
         enemy3.transform.position = rival3.position;
         enemy3.transform.localScale = new Vector3(enemy3.transform.localScale.x * -1, enemy3.transform.localScale.y, enemy3.transform.localScale.z);
 
@@ -143,12 +143,12 @@ public class ManagerVS : MonoBehaviour
 
                 //Cargamos el luchador principal elegido
                 string directorioPrefab = "Fighters/" + ModosManager.GetInstancia().GetLuchadorIndividual().NaturalezaReal + "/" + ModosManager.GetInstancia().GetLuchadorIndividual().Id;
-                GameObject tipoPersonaje = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+                GameObject tipoPersonaje = Instantiate(Resources.Load(directorioPrefab) as GameObject);
                 tipoPersonaje.transform.position = heroe1.position;
 
                 //Cargamos el rival elegido
                 directorioPrefab = "Fighters/" + ModosManager.GetInstancia().GetFastFight().GetRival().NaturalezaReal + "/" + ModosManager.GetInstancia().GetFastFight().GetRival().Id;
-                GameObject enemy1 = (GameObject)Instantiate(Resources.Load(directorioPrefab) as GameObject);
+                GameObject enemy1 = Instantiate(Resources.Load(directorioPrefab) as GameObject);
                 enemy1.transform.position = rival1.position;
                 enemy1.transform.localScale = new Vector3(enemy1.transform.localScale.x * -1, enemy1.transform.localScale.y, enemy1.transform.localScale.z);
 
@@ -168,31 +168,31 @@ public class ManagerVS : MonoBehaviour
 
                 // Cargamos a todos los personajes del club
                 string directorioPrefab1 = "Fighters/" + ModosManager.GetInstancia().GetEquipoLuchadores()[0].NaturalezaReal + "/" + ModosManager.GetInstancia().GetEquipoLuchadores()[0].Id;
-                GameObject tipoPersonaje1 = (GameObject)Instantiate(Resources.Load(directorioPrefab1) as GameObject);
+                GameObject tipoPersonaje1 = Instantiate(Resources.Load(directorioPrefab1) as GameObject);
                 tipoPersonaje1.transform.position = heroe1.position;
 
                 directorioPrefab1 = "Fighters/" + ModosManager.GetInstancia().GetEquipoLuchadores()[1].NaturalezaReal + "/" + ModosManager.GetInstancia().GetEquipoLuchadores()[1].Id;
-                GameObject tipoPersonaje2 = (GameObject)Instantiate(Resources.Load(directorioPrefab1) as GameObject);
+                GameObject tipoPersonaje2 = Instantiate(Resources.Load(directorioPrefab1) as GameObject);
                 tipoPersonaje2.transform.position = heroe2.position;
 
                 directorioPrefab1 = "Fighters/" + ModosManager.GetInstancia().GetEquipoLuchadores()[2].NaturalezaReal + "/" + ModosManager.GetInstancia().GetEquipoLuchadores()[2].Id;
-                GameObject tipoPersonaje3 = (GameObject)Instantiate(Resources.Load(directorioPrefab1) as GameObject);
+                GameObject tipoPersonaje3 = Instantiate(Resources.Load(directorioPrefab1) as GameObject);
                 tipoPersonaje3.transform.position = heroe3.position;
 
                 //Cargamos los rivales que nos vamos a enfrentar
 
                 directorioPrefab1 = "Fighters/" + ModosManager.GetInstancia().GetClubMode().GetRivales()[0].NaturalezaReal + "/" + ModosManager.GetInstancia().GetClubMode().GetRivales()[0].Id;
-                GameObject tipoPersonaje4 = (GameObject)Instantiate(Resources.Load(directorioPrefab1) as GameObject);
+                GameObject tipoPersonaje4 = Instantiate(Resources.Load(directorioPrefab1) as GameObject);
                 tipoPersonaje4.transform.position = rival1.position;
                 tipoPersonaje4.transform.localScale = new Vector3(tipoPersonaje4.transform.localScale.x * -1, tipoPersonaje4.transform.localScale.y, tipoPersonaje4.transform.localScale.z);
 
                 directorioPrefab1 = "Fighters/" + ModosManager.GetInstancia().GetClubMode().GetRivales()[1].NaturalezaReal + "/" + ModosManager.GetInstancia().GetClubMode().GetRivales()[1].Id;
-                GameObject tipoPersonaje5 = (GameObject)Instantiate(Resources.Load(directorioPrefab1) as GameObject);
+                GameObject tipoPersonaje5 = Instantiate(Resources.Load(directorioPrefab1) as GameObject);
                 tipoPersonaje5.transform.position = rival2.position;
                 tipoPersonaje5.transform.localScale = new Vector3(tipoPersonaje5.transform.localScale.x * -1, tipoPersonaje5.transform.localScale.y, tipoPersonaje5.transform.localScale.z);
 
                 directorioPrefab1 = "Fighters/" + ModosManager.GetInstancia().GetClubMode().GetRivales()[2].NaturalezaReal + "/" + ModosManager.GetInstancia().GetClubMode().GetRivales()[2].Id;
-                GameObject tipoPersonaje6 = (GameObject)Instantiate(Resources.Load(directorioPrefab1) as GameObject);
+                GameObject tipoPersonaje6 = Instantiate(Resources.Load(directorioPrefab1) as GameObject);
                 tipoPersonaje6.transform.position = rival3.position;
                 tipoPersonaje6.transform.localScale = new Vector3(tipoPersonaje6.transform.localScale.x * -1, tipoPersonaje6.transform.localScale.y, tipoPersonaje6.transform.localScale.z);
 
@@ -208,15 +208,15 @@ public class ManagerVS : MonoBehaviour
 
                 // Cargamos a todos los personajes del equipo
                 string directorioPrefab2 = "Fighters/" + ModosManager.GetInstancia().GetEquipoLuchadores()[0].NaturalezaReal + "/" + ModosManager.GetInstancia().GetEquipoLuchadores()[0].Id;
-                GameObject tipoPersonaje7 = (GameObject)Instantiate(Resources.Load(directorioPrefab2) as GameObject);
+                GameObject tipoPersonaje7 = Instantiate(Resources.Load(directorioPrefab2) as GameObject);
                 tipoPersonaje7.transform.position = heroe1.position;
 
                 directorioPrefab2 = "Fighters/" + ModosManager.GetInstancia().GetEquipoLuchadores()[1].NaturalezaReal + "/" + ModosManager.GetInstancia().GetEquipoLuchadores()[1].Id;
-                GameObject tipoPersonaje8 = (GameObject)Instantiate(Resources.Load(directorioPrefab2) as GameObject);
+                GameObject tipoPersonaje8 = Instantiate(Resources.Load(directorioPrefab2) as GameObject);
                 tipoPersonaje8.transform.position = heroe2.position;
 
                 directorioPrefab2 = "Fighters/" + ModosManager.GetInstancia().GetEquipoLuchadores()[2].NaturalezaReal + "/" + ModosManager.GetInstancia().GetEquipoLuchadores()[2].Id;
-                GameObject tipoPersonaje9 = (GameObject)Instantiate(Resources.Load(directorioPrefab2) as GameObject);
+                GameObject tipoPersonaje9 = Instantiate(Resources.Load(directorioPrefab2) as GameObject);
                 tipoPersonaje9.transform.position = heroe3.position;
                 rivalesSurvival.SetActive(true);
 
@@ -243,15 +243,15 @@ public class ManagerVS : MonoBehaviour
                 //Cargamos el luchador principal elegido
                 string directorioPrefab3 = "Fighters/" + (int)LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[0]).GetNaturalezaOriginal() + "/" + LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[0]).GetIdJson();
                 Debug.Log(directorioPrefab3);
-                GameObject tipoPersonaje10 = (GameObject)Instantiate(Resources.Load(directorioPrefab3) as GameObject);
+                GameObject tipoPersonaje10 = Instantiate(Resources.Load(directorioPrefab3) as GameObject);
                 tipoPersonaje10.transform.position = heroe1.position;
 
                 directorioPrefab3 = "Fighters/" + (int)LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[1]).GetNaturalezaOriginal() + "/" + LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[1]).GetIdJson();
-                GameObject tipoPersonaje11 = (GameObject)Instantiate(Resources.Load(directorioPrefab3) as GameObject);
+                GameObject tipoPersonaje11 = Instantiate(Resources.Load(directorioPrefab3) as GameObject);
                 tipoPersonaje11.transform.position = heroe2.position;
 
                 directorioPrefab3 = "Fighters/" + (int)LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[2]).GetNaturalezaOriginal() + "/" + LuchadoresManager.GetInstancia().GetLuchadorID(JugadorManager.GetInstancia().GetEquipoTrono()[2]).GetIdJson();
-                GameObject tipoPersonaje12 = (GameObject)Instantiate(Resources.Load(directorioPrefab3) as GameObject);
+                GameObject tipoPersonaje12 = Instantiate(Resources.Load(directorioPrefab3) as GameObject);
                 tipoPersonaje12.transform.position = heroe3.position;
 
                 // Cargamos a todos los rivales 
@@ -259,17 +259,17 @@ public class ManagerVS : MonoBehaviour
                 if (ModosManager.GetInstancia().GetMultiplayer().RivalesRandom() == false)
                 {
                     string directorioPrefab5 = "Fighters/" + (int)ModosManager.GetInstancia().GetMultiplayer().Luchadores[0].GetNaturalezaOriginal() + "/" + ModosManager.GetInstancia().GetMultiplayer().Luchadores[0].GetIdJson();
-                    GameObject rivalUno = (GameObject)Instantiate(Resources.Load(directorioPrefab5) as GameObject);
+                    GameObject rivalUno = Instantiate(Resources.Load(directorioPrefab5) as GameObject);
                     rivalUno.transform.position = rival1.position;
                     rivalUno.transform.localScale = new Vector3(-rivalUno.transform.localScale.x, rivalUno.transform.localScale.y, rivalUno.transform.localScale.z);
 
                     directorioPrefab5 = "Fighters/" + (int)ModosManager.GetInstancia().GetMultiplayer().Luchadores[1].GetNaturalezaOriginal() + "/" + ModosManager.GetInstancia().GetMultiplayer().Luchadores[1].GetIdJson();
-                    GameObject rivalDos = (GameObject)Instantiate(Resources.Load(directorioPrefab5) as GameObject);
+                    GameObject rivalDos = Instantiate(Resources.Load(directorioPrefab5) as GameObject);
                     rivalDos.transform.position = rival2.position;
                     rivalDos.transform.localScale = new Vector3(-rivalDos.transform.localScale.x, rivalDos.transform.localScale.y, rivalDos.transform.localScale.z);
 
                     directorioPrefab5 = "Fighters/" + (int)ModosManager.GetInstancia().GetMultiplayer().Luchadores[2].GetNaturalezaOriginal() + "/" + ModosManager.GetInstancia().GetMultiplayer().Luchadores[2].GetIdJson();
-                    GameObject rivalTres = (GameObject)Instantiate(Resources.Load(directorioPrefab5) as GameObject);
+                    GameObject rivalTres = Instantiate(Resources.Load(directorioPrefab5) as GameObject);
                     rivalTres.transform.position = rival3.position;
                     rivalTres.transform.localScale = new Vector3(-rivalTres.transform.localScale.x, rivalTres.transform.localScale.y, rivalTres.transform.localScale.z);
 
@@ -277,17 +277,17 @@ public class ManagerVS : MonoBehaviour
                 else
                 {
                     string directorioPrefab5 = "Fighters/" + ModosManager.GetInstancia().GetMultiplayer().EnemigosCombate[0].NaturalezaReal + "/" + ModosManager.GetInstancia().GetMultiplayer().EnemigosCombate[0].Id;
-                    GameObject rivalUno = (GameObject)Instantiate(Resources.Load(directorioPrefab5) as GameObject);
+                    GameObject rivalUno = Instantiate(Resources.Load(directorioPrefab5) as GameObject);
                     rivalUno.transform.position = rival1.position;
                     rivalUno.transform.localScale = new Vector3(-rivalUno.transform.localScale.x, rivalUno.transform.localScale.y, rivalUno.transform.localScale.z);
 
                     directorioPrefab5 = "Fighters/" + ModosManager.GetInstancia().GetMultiplayer().EnemigosCombate[1].NaturalezaReal + "/" + ModosManager.GetInstancia().GetMultiplayer().EnemigosCombate[1].Id;
-                    GameObject rivalDos = (GameObject)Instantiate(Resources.Load(directorioPrefab5) as GameObject);
+                    GameObject rivalDos = Instantiate(Resources.Load(directorioPrefab5) as GameObject);
                     rivalDos.transform.position = rival2.position;
                     rivalDos.transform.localScale = new Vector3(-rivalDos.transform.localScale.x, rivalDos.transform.localScale.y, rivalDos.transform.localScale.z);
 
                     directorioPrefab5 = "Fighters/" + ModosManager.GetInstancia().GetMultiplayer().EnemigosCombate[2].NaturalezaReal + "/" + ModosManager.GetInstancia().GetMultiplayer().EnemigosCombate[2].Id;
-                    GameObject rivalTres = (GameObject)Instantiate(Resources.Load(directorioPrefab5) as GameObject);
+                    GameObject rivalTres = Instantiate(Resources.Load(directorioPrefab5) as GameObject);
                     rivalTres.transform.position = rival3.position;
                     rivalTres.transform.localScale = new Vector3(-rivalTres.transform.localScale.x, rivalTres.transform.localScale.y, rivalTres.transform.localScale.z);
                 }
