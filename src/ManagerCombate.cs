@@ -933,20 +933,20 @@ public class ManagerCombate : MonoBehaviour
     //Derrotas
     IEnumerator DerrotaFastFight()
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return StartCoroutine(RefugioManager.GetInstancia().PonerLuchadorEnfermeria(3, ModosManager.GetInstancia().GetIdLuchador(0), this));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         panelFracaso.SetActive(true);
         estado = "esperarSalida";
     }
 
     IEnumerator DerrotaClubMode()
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return StartCoroutine(RefugioManager.GetInstancia().PonerLuchadorEnfermeria(3, ModosManager.GetInstancia().GetIdLuchador(0), this));
         yield return StartCoroutine(RefugioManager.GetInstancia().PonerLuchadorEnfermeria(3, ModosManager.GetInstancia().GetIdLuchador(1), this));
         yield return StartCoroutine(RefugioManager.GetInstancia().PonerLuchadorEnfermeria(3, ModosManager.GetInstancia().GetIdLuchador(2), this));
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         panelFracaso.SetActive(true);
         estado = "esperarSalida";
     }
@@ -962,7 +962,7 @@ public class ManagerCombate : MonoBehaviour
             sliderDerrotaMultiplayer.minValue = 0;
             sliderDerrotaMultiplayer.maxValue = JugadorManager.GetInstancia().GetPuntosAscensoLiga();
             sliderDerrotaMultiplayer.value = puntosJugador;
-            modeloGameSparks.ActualizarGameSparksObservadores(0);
+            modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
             //marcamos las partidas hechas
             int[] partidas = JugadorManager.GetInstancia().GetPartidas();
             for (int i = 0; i < PartidasDerrotaMultiplayer.Length; i++)
@@ -1009,7 +1009,7 @@ public class ManagerCombate : MonoBehaviour
             {
                 cambioDeLiga = false;
             }
-            modeloGameSparks.ActualizarGameSparksObservadores(1);
+            modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
             PanelDerrotaMultiplayer.SetActive(true);
         }
         else
@@ -1768,7 +1768,7 @@ public class ManagerCombate : MonoBehaviour
         }
         textoDinero.text = "" + dinero;
         textoExpTodos.text = "" + experiencia;
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return StartCoroutine(modeloMoneda.AñadirCantidadDinero(dinero+bonusDinero, this));
 
         textoLuchadorUno.text = ModosManager.GetInstancia().GetNombreLuchador(0);
@@ -1790,7 +1790,7 @@ public class ManagerCombate : MonoBehaviour
             subeNivelUno.SetActive(true);
         }
         yield return fighteOne.ActualizarLuchadorGameSparks(this);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         nivelUno.text = "" + fighteOne.GetNivelActual();
         slider1.maxValue = fighteOne.GetExperienciaMaxima();
         slider1.value = fighteOne.GetExperienciaActual();
@@ -1826,7 +1826,7 @@ public class ManagerCombate : MonoBehaviour
         }
         textoExpTodos.text = "" + ModosManager.GetInstancia().GetClubMode().GetExp();
         experiencia = ModosManager.GetInstancia().GetClubMode().GetExp();
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return StartCoroutine(modeloMoneda.AñadirCantidadDinero(ModosManager.GetInstancia().GetClubMode().GetDineroRecompensa() + ModosManager.GetInstancia().GetClubMode().GetRecompensaNivel() + bonusDinero, this));
 
         textoLuchadorUno.text = ModosManager.GetInstancia().GetNombreLuchador(0);
@@ -1917,7 +1917,7 @@ public class ManagerCombate : MonoBehaviour
         {
             yield return StartCoroutine(RefugioManager.GetInstancia().PonerLuchadorEnfermeria(3, ModosManager.GetInstancia().GetIdLuchador(2), this));
         }
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         nivelTres.text = "" + fighteThree.GetNivelActual();
         slider3.maxValue = fighteThree.GetExperienciaMaxima();
         slider3.value = fighteThree.GetExperienciaActual();
@@ -1958,7 +1958,7 @@ public class ManagerCombate : MonoBehaviour
         }
         textoExpTodos.text = "" + ModosManager.GetInstancia().GetSurvival().GetExp();
         experiencia = ModosManager.GetInstancia().GetSurvival().GetExp();
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return StartCoroutine(modeloMoneda.AñadirCantidadDinero(ModosManager.GetInstancia().GetSurvival().GetRecompensaMonetaria() + bonusDinero, this));
         textoLuchadorUno.text = ModosManager.GetInstancia().GetNombreLuchador(0);
         int expUno = experiencia / 3;
@@ -2089,7 +2089,7 @@ public class ManagerCombate : MonoBehaviour
         }
         
          
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         nivelTres.text = "" + fighteThree.GetNivelActual();
         slider3.maxValue = fighteThree.GetExperienciaMaxima();
         slider3.value = fighteThree.GetExperienciaActual();
@@ -2118,7 +2118,7 @@ public class ManagerCombate : MonoBehaviour
             //primer slider
             sliderVictoriaMultiplayer.minValue = 0;
             sliderVictoriaMultiplayer.maxValue = JugadorManager.GetInstancia().GetPuntosAscensoLiga();
-            modeloGameSparks.ActualizarGameSparksObservadores(0);
+            modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
             //marcamos la partida actual como ganado
             yield return StartCoroutine(JugadorManager.GetInstancia().SetPartida(ModosManager.GetInstancia().GetMultiplayer().PartidaActualMultiplayer, 1, this));
             
@@ -2241,14 +2241,14 @@ public class ManagerCombate : MonoBehaviour
                     }
                 }
             }
-            modeloGameSparks.ActualizarGameSparksObservadores(1);
+            modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
             panelVictoriaMultiplayer.SetActive(true);
         }
         else
         {
-            modeloGameSparks.ActualizarGameSparksObservadores(0);
+            modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
             yield return StartCoroutine(GameSparksManager.GetInstancia().VictoriaPeleaLiga(ModosManager.GetInstancia().GetMultiplayer().GetIdRivalLiga(), this));
-            modeloGameSparks.ActualizarGameSparksObservadores(1);
+            modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
             panelVictoriaLiga.SetActive(true);
         }
         estado = "esperarSalida";
@@ -2341,7 +2341,7 @@ public class ManagerCombate : MonoBehaviour
 
     IEnumerator SubirRecompensaGameSparks()
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         if (esObjetoRecompensa)
         {
             yield return modeloLuchadores.AñadirObjetoNuevoDisponible(objetoRecompensa, this);
@@ -2349,7 +2349,7 @@ public class ManagerCombate : MonoBehaviour
         {
             yield return modeloLuchadores.AddMovimientoInventario(movimientoRecompensa, this);
         }
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
         modeloGameSparks.LimpiarObservadores();
         ModosManager.GetInstancia().EndFight();
         SceneManager.LoadScene("Refugio");

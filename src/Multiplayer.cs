@@ -191,7 +191,7 @@ public class Multiplayer
                     Debug.Log("Error Loading Player Data...");
 
                     //Error en la busqueda se activa el observador para avisar y regresar al menu principal
-                    modeloGameSparks.ActualizarGameSparksObservadores(2);
+                    modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Error);
                     // Stops every coroutine on mono, including this wait and its caller, so the
                     // versus screen is never loaded after an error.
                     mono.StopAllCoroutines();
@@ -810,7 +810,7 @@ public class Multiplayer
                     Debug.Log("Error Loading Player Data...");
 
                     //Error en la busqueda se activa el observador para avisar y regresar al menu principal
-                    modeloGameSparks.ActualizarGameSparksObservadores(2);
+                    modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Error);
                     // Stops the caller as well, so CargarPartidaLiga never reaches the scene load
                     // after an error.
                     mono.StopAllCoroutines();
