@@ -1080,13 +1080,13 @@ public class ManagerCombate : MonoBehaviour
                         textoNivelMovimiento.text = "" + movimientoRecompensa.GetNivel();
                         switch (movimientoRecompensa.GetTipo())
                         {
-                            case 0:
+                            case (int)TipoMovimiento.Fisico:
                                 textoTipoMovimiento.text = "Physical";
                                 break;
-                            case 1:
+                            case (int)TipoMovimiento.Tecnica:
                                 textoTipoMovimiento.text = "Technique";
                                 break;
-                            case 2:
+                            case (int)TipoMovimiento.Mixto:
                                 textoTipoMovimiento.text = "Mixed";
                                 break;
                         }
@@ -1410,13 +1410,13 @@ public class ManagerCombate : MonoBehaviour
         int ataqueBuscado;
         switch (jugada.Movimiento.GetTipo())
         {
-            case 0:
+            case (int)TipoMovimiento.Fisico:
                 ataqueBuscado = Int32.Parse(jugada.Atacante.Ataque.ToString());
                 break;
-            case 1:
+            case (int)TipoMovimiento.Tecnica:
                 ataqueBuscado = Int32.Parse(jugada.Atacante.Tecnica.ToString());
                 break;
-            case 2:
+            case (int)TipoMovimiento.Mixto:
                 ataqueBuscado = Int32.Parse((jugada.Atacante.Ataque / 2 + jugada.Atacante.Tecnica / 2).ToString());
                 break;
             default:
@@ -1439,28 +1439,28 @@ public class ManagerCombate : MonoBehaviour
     {
         switch (tipoRival)
         {
-            case 0:
+            case (int)Naturaleza.Gris:
                 return 1.0f;
-            case 1:
-                if (miNaturaleza == 4)
+            case (int)Naturaleza.Azul:
+                if (miNaturaleza == (int)Naturaleza.Amarillo)
                 {
                     return 1.5f;
                 }
                 return 1.0f;
-            case 2:
-                if (miNaturaleza == 1)
+            case (int)Naturaleza.Rojo:
+                if (miNaturaleza == (int)Naturaleza.Azul)
                 {
                     return 1.5f;
                 }
                 return 1.0f;
-            case 3:
-                if (miNaturaleza == 2)
+            case (int)Naturaleza.Verde:
+                if (miNaturaleza == (int)Naturaleza.Rojo)
                 {
                     return 1.5f;
                 }
                 return 1.0f;
-            case 4:
-                if (miNaturaleza == 3)
+            case (int)Naturaleza.Amarillo:
+                if (miNaturaleza == (int)Naturaleza.Verde)
                 {
                     return 1.5f;
                 }
