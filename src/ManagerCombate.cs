@@ -421,13 +421,11 @@ public class ManagerCombate : MonoBehaviour
     public void InputObjetivo(int objetivo)
     {
         EsconderRivales();
-        LuchadorCombate auxRival;
         foreach (LuchadorCombate l in rivales)
         {
             if(l.PosicionEscenario == objetivo)
             {
-                auxRival = l;
-                jugadas.Add(new Jugada(heroes[luchadorActual], auxRival, movimientoTemporal, heroes[luchadorActual].Agilidad));
+                jugadas.Add(new Jugada(heroes[luchadorActual], l, movimientoTemporal, heroes[luchadorActual].Agilidad));
                 Debug.Log(heroes[luchadorActual].Movimientos.IndexOf(movimientoTemporal));
                 heroes[luchadorActual].UsarMovimiento(heroes[luchadorActual].Movimientos.IndexOf(movimientoTemporal));
                 break;
