@@ -698,7 +698,7 @@ public class ManagerCombate : MonoBehaviour
                                     directorioSurvival = "Fighters/" + rivales[i].NaturalezaReal + "/" + rivales[i].Id;
                                     GameObject luchadorCreado = Instantiate(Resources.Load<GameObject>(directorioSurvival));
                                     luchadorCreado.transform.position = rivalesTransforms[i].position;
-                                    luchadorCreado.transform.localScale = luchadorCreado.transform.localScale = luchadorCreado.transform.localScale = new Vector3(-luchadorCreado.transform.localScale.x, luchadorCreado.transform.localScale.y, luchadorCreado.transform.localScale.z);
+                                    luchadorCreado.transform.localScale = new Vector3(-luchadorCreado.transform.localScale.x, luchadorCreado.transform.localScale.y, luchadorCreado.transform.localScale.z);
                                     avataresEnemigos.Add(luchadorCreado);
                                 }
                                 if (ModosManager.GetInstancia().GetModo() == 3)
@@ -800,7 +800,7 @@ public class ManagerCombate : MonoBehaviour
                                 directorioSurvival = "Fighters/" + rivales[i].NaturalezaReal + "/" + rivales[i].Id;
                                 GameObject luchadorCreado = Instantiate(Resources.Load<GameObject>(directorioSurvival));
                                 luchadorCreado.transform.position = rivalesTransforms[i].position;
-                                luchadorCreado.transform.localScale = luchadorCreado.transform.localScale = luchadorCreado.transform.localScale = new Vector3(-luchadorCreado.transform.localScale.x, luchadorCreado.transform.localScale.y, luchadorCreado.transform.localScale.z);
+                                luchadorCreado.transform.localScale = new Vector3(-luchadorCreado.transform.localScale.x, luchadorCreado.transform.localScale.y, luchadorCreado.transform.localScale.z);
                                 avataresEnemigos.Add(luchadorCreado);
                             }
                             if (ModosManager.GetInstancia().GetModo() == 3)
