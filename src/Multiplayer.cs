@@ -307,9 +307,7 @@ public class Multiplayer
                                                            listaObjetos[luchadorJson.objeto].GetBonificacionTecnica(), listaObjetos[luchadorJson.objeto].GetBonificacionAgilidad());
         }
 
-        Luchador luchador = new LuchadorGenerico(luchadorJson, objetoActual);
-
-        return luchador;
+        return new LuchadorGenerico(luchadorJson, objetoActual);
     }
     #endregion
 
