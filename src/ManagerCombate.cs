@@ -2056,28 +2056,28 @@ public class ManagerCombate : MonoBehaviour
             int rondasGanadas = ModosManager.GetInstancia().GetSurvival().GetRonda() - 1;
             
             if(rondasGanadas >= 5) {
-                int calidadCaja = 0;
+                int calidadCaja = (int)TiposPacks.BronzePack;
                 if (rondasGanadas >= 5 && rondasGanadas <= 9)
                 {
-                    calidadCaja = 0;
+                    calidadCaja = (int)TiposPacks.BronzePack;
                 } else if (rondasGanadas >= 10 && rondasGanadas <= 14)
                 {
-                    calidadCaja = 1;
+                    calidadCaja = (int)TiposPacks.PlataPack;
                 } else if (rondasGanadas >= 15)
                 {
-                    calidadCaja = 2;
+                    calidadCaja = (int)TiposPacks.OroPack;
                 }
                 
                 yield return StartCoroutine(RefugioManager.GetInstancia().ComprarCaja(cajaDisponible, calidadCaja, this));
                 switch (calidadCaja)
                 {
-                    case 0:
+                    case (int)TiposPacks.BronzePack:
                         NombreCajaSurvival.text = "Simple Box";
                         break;
-                    case 1:
+                    case (int)TiposPacks.PlataPack:
                         NombreCajaSurvival.text = "Strong box";
                         break;
-                    case 2:
+                    case (int)TiposPacks.OroPack:
                         NombreCajaSurvival.text = "Golden Box";
                         break;
                 }
@@ -2203,18 +2203,18 @@ public class ManagerCombate : MonoBehaviour
                         if (huecoCajaDisponible)
                         {
                             int ligaUsuario = JugadorManager.GetInstancia().GetLiga();
-                            int calidadCaja = 0;
+                            int calidadCaja = (int)TiposPacks.BronzePack;
                             if (ligaUsuario >= 7 && ligaUsuario <= 10)
                             {
-                                calidadCaja = 0;
+                                calidadCaja = (int)TiposPacks.BronzePack;
                             }
                             else if (ligaUsuario >= 4 && ligaUsuario <= 6)
                             {
-                                calidadCaja = 1;
+                                calidadCaja = (int)TiposPacks.PlataPack;
                             }
                             else if (ligaUsuario <= 3)
                             {
-                                calidadCaja = 2;
+                                calidadCaja = (int)TiposPacks.OroPack;
                             }
 
                             yield return StartCoroutine(RefugioManager.GetInstancia().ComprarCaja(cajaDisponible, calidadCaja, this));
@@ -2224,13 +2224,13 @@ public class ManagerCombate : MonoBehaviour
                             soloCaja.transform.Find("" + calidadCaja).gameObject.SetActive(true);
                             switch (calidadCaja)
                             {
-                                case 0:
+                                case (int)TiposPacks.BronzePack:
                                     soloCaja.GetComponentInChildren<Text>().text = "Simple Box";
                                     break;
-                                case 1:
+                                case (int)TiposPacks.PlataPack:
                                     soloCaja.GetComponentInChildren<Text>().text = "Strong box";
                                     break;
-                                case 2:
+                                case (int)TiposPacks.OroPack:
                                     soloCaja.GetComponentInChildren<Text>().text = "Golden Box";
                                     break;
                             }
@@ -2288,18 +2288,18 @@ public class ManagerCombate : MonoBehaviour
         }
         if (huecoCajaDisponible && cambio == 1)
         {
-            int calidadCaja = 0;
+            int calidadCaja = (int)TiposPacks.BronzePack;
             if (ligaUsuario >= 7 && ligaUsuario <= 10)
             {
-                calidadCaja = 0;
+                calidadCaja = (int)TiposPacks.BronzePack;
             }
             else if (ligaUsuario >= 4 && ligaUsuario <= 6)
             {
-                calidadCaja = 1;
+                calidadCaja = (int)TiposPacks.PlataPack;
             }
             else if (ligaUsuario <= 3)
             {
-                calidadCaja = 2;
+                calidadCaja = (int)TiposPacks.OroPack;
             }
 
             yield return StartCoroutine(RefugioManager.GetInstancia().ComprarCaja(cajaDisponible, calidadCaja, this));
@@ -2309,13 +2309,13 @@ public class ManagerCombate : MonoBehaviour
             caja.transform.Find("" + calidadCaja).gameObject.SetActive(true);
             switch (calidadCaja)
             {
-                case 0:
+                case (int)TiposPacks.BronzePack:
                     caja.GetComponentInChildren<Text>().text = "Simple Box";
                     break;
-                case 1:
+                case (int)TiposPacks.PlataPack:
                     caja.GetComponentInChildren<Text>().text = "Strong box";
                     break;
-                case 2:
+                case (int)TiposPacks.OroPack:
                     caja.GetComponentInChildren<Text>().text = "Golden Box";
                     break;
             }
