@@ -973,7 +973,7 @@ public class ManagerCombate : MonoBehaviour
             bool todasPartidasHechas = true;
             for (int i = 0; i < partidas.Length; i++)
             {
-                if (partidas[i] == -1)
+                if (partidas[i] == (int)TipoMensajeSpectator.SinJugar)
                 {
                     todasPartidasHechas = false;
                     break;
@@ -2118,7 +2118,7 @@ public class ManagerCombate : MonoBehaviour
             sliderVictoriaMultiplayer.maxValue = JugadorManager.GetInstancia().GetPuntosAscensoLiga();
             modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
             //marcamos la partida actual como ganado
-            yield return StartCoroutine(JugadorManager.GetInstancia().SetPartida(ModosManager.GetInstancia().GetMultiplayer().PartidaActualMultiplayer, 1, this));
+            yield return StartCoroutine(JugadorManager.GetInstancia().SetPartida(ModosManager.GetInstancia().GetMultiplayer().PartidaActualMultiplayer, (int)TipoMensajeSpectator.Ganada, this));
             
             //marcamos las partidas hechas
             int[] partidas = JugadorManager.GetInstancia().GetPartidas();
@@ -2145,7 +2145,7 @@ public class ManagerCombate : MonoBehaviour
                 bool todasPartidasHechas = true;
                 for(int i = 0; i < partidas.Length; i++)
                 {
-                    if(partidas[i] == -1)
+                    if(partidas[i] == (int)TipoMensajeSpectator.SinJugar)
                     {
                         todasPartidasHechas = false;
                         break;
