@@ -183,8 +183,7 @@ public class Survival
 
     /// <summary>
     /// Maps round to level through 2 * rondaActual. Round 6 gives 12 and level 1, round 7 gives 14
-    /// and level 2, and round 69 or later (138+) gives level 10. The third threshold reuses
-    /// vidaInicial, so its value is 35 and changing the starting health also moves this boundary.
+    /// and level 2, and round 69 or later (138+) gives level 10.
     /// </summary>
     private int DeterminarNivel() {
         int nivelBase = 2 * rondaActual;
@@ -193,7 +192,7 @@ public class Survival
             return 1;
         if (nivelBase < 24)
             return 2;
-        if (nivelBase < vidaInicial)
+        if (nivelBase < 35)
             return 3;
         if (nivelBase < 47)
             return 4;
