@@ -48,11 +48,9 @@ public class ControladorInfoPersonaje
     public String GetPathImagenLuchador(int personaje)
     {
         Luchador luchador = modeloLuchadores.GetLuchadorID(personaje);
-        string urlImagen = String.Empty;
         // Image path is "<original nature as int>/<json id>", e.g. nature 2 and id 15 give "2/15";
         // it uses the original nature, not the current one from GetNaturaleza.
-        urlImagen = ((int)luchador.GetNaturalezaOriginal()).ToString() + "/" + luchador.GetIdJson().ToString();
-        return urlImagen;
+        return ((int)luchador.GetNaturalezaOriginal()).ToString() + "/" + luchador.GetIdJson().ToString();
     }
 
     /// <summary>
