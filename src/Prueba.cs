@@ -204,8 +204,7 @@ public class Prueba : MonoBehaviour
     public void AñadirObjetoAleatorioLuchador()
     {
         Luchador luchador = manager.GetLuchadorID(luchadoresID[posicion]);
-        List<Objeto> objetosEquipables = new List<Objeto>();
-        objetosEquipables = manager.GetObjetosDisponibles();
+        List<Objeto> objetosEquipables = manager.GetObjetosDisponibles();
         //Comprueba si hay objetos disponibles
         if (objetosEquipables.Count > 0)
         {
