@@ -54,9 +54,9 @@ public class ControladorInfoPersonaje
     }
 
     /// <summary>
-    /// Despite the name this returns nothing; it pushes the current values straight into the view.
+    /// Pushes the current values straight into the view.
     /// </summary>
-    public void GetEstadisticasActualesLuchador(int personaje)
+    public void MostrarEstadisticasActualesLuchador(int personaje)
     {
         Luchador luchador = modeloLuchadores.GetLuchadorID(personaje);
         // Life is passed as its maximum-level value, while strength, agility, technique and
@@ -65,7 +65,7 @@ public class ControladorInfoPersonaje
             luchador.GetValorActualAgilidad(), luchador.GetValorActualTecnica(), luchador.GetValorActualDefensa());
     }
 
-    public void GetEstadisticasMaximasLuchador(int personaje)
+    public void MostrarEstadisticasMaximasLuchador(int personaje)
     {
         Luchador luchador = modeloLuchadores.GetLuchadorID(personaje);
         vista.SetEstadisticasMaximasLuchador(luchador.GetValorMaximoNivelFuerza(), luchador.GetValorMaximoNivelAgilidad(),
@@ -76,7 +76,7 @@ public class ControladorInfoPersonaje
     /// Reads bonuses from GetObjeto without checking TieneObjetoEquipado first, unlike
     /// GetNombreObjetoEquipado.
     /// </summary>
-    public void GetBonificacionesEstadisticasLuchador(int personaje)
+    public void MostrarBonificacionesEstadisticasLuchador(int personaje)
     {
         Luchador luchador = modeloLuchadores.GetLuchadorID(personaje);
         Objeto objeto = luchador.GetObjeto();

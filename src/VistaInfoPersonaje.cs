@@ -397,9 +397,9 @@ public class VistaInfoPersonaje : MonoBehaviour
         this.Nivel.text = this.controlador.GetNivelLuchador(this.personajeActual).ToString();
         // These three calls return nothing here. The controller is expected to push the values
         // back through the Set* methods below.
-        this.controlador.GetEstadisticasActualesLuchador(this.personajeActual);
-        this.controlador.GetEstadisticasMaximasLuchador(this.personajeActual);
-        this.controlador.GetBonificacionesEstadisticasLuchador(this.personajeActual);
+        this.controlador.MostrarEstadisticasActualesLuchador(this.personajeActual);
+        this.controlador.MostrarEstadisticasMaximasLuchador(this.personajeActual);
+        this.controlador.MostrarBonificacionesEstadisticasLuchador(this.personajeActual);
 
         this.ActualizarNaturaleza();
         this.ActualizarEstadoImagenYCalidad();
