@@ -34,9 +34,9 @@ public class ControladorSalaLigas
 
     public IEnumerator GetLigaUsuario()
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return modeloJugador.GetLigaUsuarioGameSparks(mono);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         // A null league means the user has none, so the join-or-create panel opens.
         ligaUsuario = modeloJugador.GetLigaUsuario();
@@ -101,7 +101,7 @@ public class ControladorSalaLigas
 
     private IEnumerator GuardarRecompensaLiga(int posicion)
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
 
         int dinero = 0;
         // caja starts at 3 and is only replaced for the top three places.
@@ -177,7 +177,7 @@ public class ControladorSalaLigas
         }
 
         vista.AbrirPopUpRecomensaLiga(posicion, dinero, caja, mostrarIcono);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
     }
 
     private static int OrdenarParticipantesLiga(ParticipantesLiga x, ParticipantesLiga y)
@@ -188,9 +188,9 @@ public class ControladorSalaLigas
 
     public IEnumerator CrearLiga(string nombreLiga)
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return modeloJugador.CrearLigaGameSparks(nombreLiga, mono);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         ligaUsuario = modeloJugador.GetLigaUsuario();
 
@@ -199,9 +199,9 @@ public class ControladorSalaLigas
 
     public IEnumerator UnirseLiga(string idLiga)
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return modeloJugador.UnirseLigaGameSparks(idLiga, mono);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         ligaUsuario = modeloJugador.GetLigaUsuario();
 
@@ -218,9 +218,9 @@ public class ControladorSalaLigas
 
     public IEnumerator SalirseLiga()
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return modeloJugador.SalirseLigaGameSparks(mono);
-        modeloGameSparks.ActualizarGameSparksObservadores(1);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loaded);
 
         vista.CerrarPanelLiga();
     }
@@ -300,7 +300,7 @@ public class ControladorSalaLigas
 
     public IEnumerator EmpezarPartidaLiga(string idRival)
     {
-        modeloGameSparks.ActualizarGameSparksObservadores(0);
+        modeloGameSparks.ActualizarGameSparksObservadores((int)EstadoConexion.Loading);
         yield return mono.StartCoroutine(modeloModos.CargarPartidaLiga(idRival, mono));
         // Waits until the loading overlay is fully showing before clearing observers and
         // activating the match scene.
