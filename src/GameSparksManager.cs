@@ -91,7 +91,7 @@ public class GameSparksManager
 			else
 			{
 				Debug.Log("Error GameSparks...");
-				ActualizarGameSparksObservadores(2);
+				ActualizarGameSparksObservadores((int)EstadoConexion.Error);
 			}
 
 			completado = true;
