@@ -129,7 +129,7 @@ public class LuchadoresManager : ILuchadoresSujeto
         this.idActualLuchador ++;
         this.luchadores.Add(luchador);
         OrdenarLuchadores();
-        ActualizarObservadores(0);
+        ActualizarObservadores((int)EstadoLuchadorObservador.NUEVO);
     }
     /// <summary>
     /// Unlike CrearLuchador this never saves to GameSparks; the caller must persist the fighter
@@ -141,7 +141,7 @@ public class LuchadoresManager : ILuchadoresSujeto
         this.idActualLuchador++;
         this.luchadores.Add(luchador);
         OrdenarLuchadores();
-        ActualizarObservadores(0);
+        ActualizarObservadores((int)EstadoLuchadorObservador.NUEVO);
         return luchador.GetId();
     }
     public IEnumerator GuardarLuchadorGameSparks(Luchador luchador,MonoBehaviour mono)
@@ -178,7 +178,7 @@ public class LuchadoresManager : ILuchadoresSujeto
         // loses this fighter. If the fighter is absent the index is -1 and RemoveAt throws.
         int index = this.luchadores.FindIndex(x => x.GetId() == luchador.GetId());
         this.luchadores.RemoveAt(index);
-        ActualizarObservadores(1);
+        ActualizarObservadores((int)EstadoLuchadorObservador.ELIMINADO);
     }
     public Luchador GetLuchadorID(int id)
     {
