@@ -309,7 +309,7 @@ public class ControladorInfoPersonaje
     public bool HayConsejosSalas()
     {
         int consejosSalas = modeloJugador.GetConsejosSalas();
-        if (consejosSalas == 1)
+        if (consejosSalas == (int)SiguientePantallaSalas.Consejos)
         {            
             return true;
         }
