@@ -119,7 +119,7 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
     {
         // A room with an upgrade in progress (nonzero) cannot be destroyed, even if
         // PuedeDestruirSala allows it.
-        if (refugio.PuedeDestruirSala((int)SliderDestruirSala.value)&&refugio.GetEstaSiendoMejorada((int)SliderDestruirSala.value)==0)
+        if (refugio.PuedeDestruirSala((int)SliderDestruirSala.value)&&refugio.GetEstaSiendoMejorada((int)SliderDestruirSala.value)==(int)EstaSiendoMejorada.Falso)
         {
             StartCoroutine(refugio.DestruirSala((int)SliderDestruirSala.value, this));
             ActualizarInfoSalas();
@@ -133,7 +133,7 @@ public class PruebaRefugio : MonoBehaviour, IRefugioObservador, IMonedaObservado
     public void SubirNivelSala()
     {
         // An upgrade needs enough coins and no upgrade already running on that room.
-        if (refugio.PuedeMejorarSala((int)SliderMejorarSala.value, moneda.GetCantidadActualDinero())&& refugio.GetEstaSiendoMejorada((int)SliderMejorarSala.value) == 0)
+        if (refugio.PuedeMejorarSala((int)SliderMejorarSala.value, moneda.GetCantidadActualDinero())&& refugio.GetEstaSiendoMejorada((int)SliderMejorarSala.value) == (int)EstaSiendoMejorada.Falso)
         {
             StartCoroutine(refugio.EmpezarMejoraSala((int)SliderMejorarSala.value, this));
             // The cost is read after EmpezarMejoraSala, so it is whatever cost the manager reports
