@@ -133,7 +133,7 @@ public class ControladorCompetitivo  {
         int[] partidas = modeloJugador.GetPartidas();
         for (int i = 0; i < partidas.Length; i++)
         {
-            if (partidas[i] == -1)
+            if (partidas[i] == (int)TipoMensajeSpectator.SinJugar)
             {
                 modeloModos.GetMultiplayer().PartidaActualMultiplayer = i;
                 yield return mono.StartCoroutine(modeloJugador.SetPartida(i, (int)TipoMensajeSpectator.Desactivado, mono));

@@ -138,7 +138,7 @@ public class VistaCompetitivo : MonoBehaviour
             // match not yet played.
             Partidas[i].transform.Find(controlador.GetPartidaUsuario(i).ToString()).gameObject.SetActive(true);
             // The arrow goes on the first unplayed match only.
-            if (controlador.GetPartidaUsuario(i) == -1 && !flechaPartidaActualColocada)
+            if (controlador.GetPartidaUsuario(i) == (int)TipoMensajeSpectator.SinJugar && !flechaPartidaActualColocada)
             {
                 Partidas[i].transform.Find("Flecha").gameObject.SetActive(true);
                 flechaPartidaActualColocada = true;
