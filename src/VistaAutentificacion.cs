@@ -36,7 +36,7 @@ public class VistaAutentificacion : MonoBehaviour, IGameSparksObservador
         controlador = new ControladorAutentificacion(this, this);
         controlador.ComprarExisteCuenta();
         // The continue button starts disabled because the nickname field starts empty.
-        DeshabilitarBotonCrearSala();
+        DeshabilitarBotonCrearUsuario();
     }
 
     public void ConseguirVersionJuegoGameSparks()
@@ -89,11 +89,11 @@ public class VistaAutentificacion : MonoBehaviour, IGameSparksObservador
         // Only an empty string disables the button; a nickname of spaces is accepted.
         if(Nick.text!=string.Empty)
         {
-            HabilitarBotonCrearSala();
+            HabilitarBotonCrearUsuario();
         }
         else
         {
-            DeshabilitarBotonCrearSala();
+            DeshabilitarBotonCrearUsuario();
         }
     }
 
@@ -219,7 +219,7 @@ public class VistaAutentificacion : MonoBehaviour, IGameSparksObservador
         Carga.SetActive(mostrarQuitar);
     }
 
-    void HabilitarBotonCrearSala()
+    void HabilitarBotonCrearUsuario()
     {
         ContinuarCreacionUsuario.interactable = true;
         Color color = ContinuarCreacionUsuario.GetComponent<Image>().color;
@@ -229,12 +229,12 @@ public class VistaAutentificacion : MonoBehaviour, IGameSparksObservador
         
     }
 
-    void DeshabilitarBotonCrearSala()
+    void DeshabilitarBotonCrearUsuario()
     {
         ContinuarCreacionUsuario.interactable = false;
         Color color = ContinuarCreacionUsuario.GetComponent<Image>().color;
         // Alpha 0.3 dims the button and its label while it is not interactable;
-        // HabilitarBotonCrearSala restores alpha 1.
+        // HabilitarBotonCrearUsuario restores alpha 1.
         ContinuarCreacionUsuario.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 0.3f);
         Color colorTexto = ContinuarCreacionUsuario.GetComponentInChildren<Text>().color;
         ContinuarCreacionUsuario.GetComponentInChildren<Text>().color = new Color(colorTexto.r, colorTexto.g, colorTexto.b, 0.3f);
