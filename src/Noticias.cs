@@ -28,7 +28,7 @@ public class Noticias
             }
             else
             {
-                GameSparksManager.GetInstancia().ActualizarGameSparksObservadores(2);
+                GameSparksManager.GetInstancia().ActualizarGameSparksObservadores((int)EstadoConexion.Error);
             }
             descargaCompletada = true;
         });

@@ -89,7 +89,7 @@ public class RecompensaEnfermeria : Recompensa
         yield return mono.StartCoroutine(gameSparks.BorrarEnfermeriaTiempo(id, mono));
         // Observers are notified only after both backend calls finish, so they see the fighter
         // already out of the infirmary.
-        LuchadoresManager.GetInstancia().ActualizarObservadores(2);
+        LuchadoresManager.GetInstancia().ActualizarObservadores((int)EstadoLuchadorObservador.DEVOLUCION);
         //se actualiza a completada
         gameSparks.ActualizarGameSparksObservadores(4);
         // The manager is told last, once the backend record is deleted.
