@@ -34,7 +34,7 @@ public class Operaciones : Sala
     {
         nivel++;
         // Clears the upgrade-in-progress flag once the level has risen.
-        SetEstaSiendoMejorada(0);
+        SetEstaSiendoMejorada((int)EstaSiendoMejorada.Falso);
     }
 
     public override void AñadirPersonaSala()

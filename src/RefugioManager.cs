@@ -208,7 +208,7 @@ public class RefugioManager : IRefugioSujeto
         var tiempoActual = GameSparksManager.GetInstancia().GetTiempoActual();
 
         // Cuando hemos construido le ponemos que esta siendo construida en los bools de la sala on -> la animación de construcción le ponemos que no esta siendo construida
-        salas[posicion].SetEstaSiendoConstruida(1);
+        salas[posicion].SetEstaSiendoConstruida((int)EstaSiendoConstruida.Verdadero);
         yield return mono.StartCoroutine(modeloGameSparks.SalaNuevaConstrucciones(posicion, SalaAJson(salas[posicion]), mono));
 
         // Calculamos el tiempo de construcción
@@ -352,7 +352,7 @@ public class RefugioManager : IRefugioSujeto
 	public IEnumerator ConstruirSala(int posicion, int id, MonoBehaviour mono)
     {
         // Cuando haya acabado la animación de construcción le ponemos que no esta siendo construida
-        salas[posicion].SetEstaSiendoConstruida(0);
+        salas[posicion].SetEstaSiendoConstruida((int)EstaSiendoConstruida.Falso);
 		// Lo actualizamos en gamesparks
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarEstaSiendoConstruidaConstrucciones(posicion, 0, mono));
 
@@ -467,7 +467,7 @@ public class RefugioManager : IRefugioSujeto
 		yield return mono.StartCoroutine(modeloGameSparks.AñadirRecompensaConstrucciones(posicion, id, mono));
 
 		// lo pones que está siendo mejorado
-		salas[posicion].SetEstaSiendoMejorada(1);
+		salas[posicion].SetEstaSiendoMejorada((int)EstaSiendoMejorada.Verdadero);
 
 		yield return mono.StartCoroutine(modeloGameSparks.ActualizarEstaSiendoMejoradaConstrucciones(posicion, 1, mono));
 		// Serializamos la recompensa

@@ -31,7 +31,7 @@ public class Trono : Sala
     {
         nivel++;
         // Clears the upgrade-in-progress flag once the level has risen.
-        SetEstaSiendoMejorada(0);
+        SetEstaSiendoMejorada((int)EstaSiendoMejorada.Falso);
     }
 
     public override void AñadirPersonaSala()
