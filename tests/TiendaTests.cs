@@ -230,7 +230,7 @@ public class TiendaTests
     public void TrasUnaListaDeObjetosSoloConQuitarLaDeMovimientosMuestraCadaUnoUnaVez()
     {
         Escena.NuevoJugador(carpeta, "Hugo");
-        int azul = Luchadores().GetLuchadoresID().First(id => Luchadores().GetLuchadorID(id).GetNaturaleza() == Naturaleza.Azul);
+        int azul = Luchadores().GetLuchadoresID().First(id => Luchadores().GetLuchadorID(id).GetNaturalezaOriginal() == Naturaleza.Azul);
         Movimiento[] movimientos = Luchadores().GetMovimientosAzul().Where(m => m.GetNivel() > 1).Take(2).ToArray();
         foreach (Movimiento movimiento in movimientos)
             StandInPlayer.RunCoroutine(Luchadores().AddMovimientoInventario(movimiento, StandInPlayer.Host));
